@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class AnimationBlending : MonoBehaviour
+{
+	public AnimationClip[] Anims;
+	public float fadeTime;
+}

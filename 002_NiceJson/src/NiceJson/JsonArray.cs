@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using System.Collections;
+using System.Text;
+
+namespace NiceJson
+{
+	[System.Serializable]
+	public class JsonArray : JsonNode, IEnumerable
+	{
+		private List<JsonNode> m_list = new List<JsonNode>();
+
+		public JsonArray()
+		{
+		}
+
+		public JsonNode this[int index]
+		{
+			get { return m_list[index]; }
+			set { m_list[index] = value; }
+		}
+
+		public void Add(JsonNode value)
+		{
+			m_list.Add(value);
+		}
+
+		public int Count
+		{
+			get { return m_list.Count; }
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return m_list.GetEnumerator();
+		}
+
+		public override string ToJsonString()
+		{
+			StringBuilder sb = new StringBuilder();
+			sb.Append('[');
+			for (int i = 0; i < m_list.Count; i++)
+			{
+				if (i > 0)
+				{
+					sb.Append(',');
+				}
+				sb.Append(m_list[i] != null ? m_list[i].ToJsonString() : STRING_LITERAL_NULL);
+			}
+			sb.Append(']');
+			return sb.ToString();
+		}
+	}
+}

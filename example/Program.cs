@@ -1,0 +1,148 @@
+// The example: builds the scene in code (the objects and the values an inspector would hold),
+// starts the spreadsheet service stand-in, and runs frames in real time (about 60 a second) while
+// it turns typed lines into the engine's input (quit, or the end of input, runs one last frame so
+// that what was typed before it takes effect):
+//   wait N | press NAME | release NAME | click X Y | send OBJECT MESSAGE | quit
+// Settings: SHEETS_PORT (the service's port, 8765), GAME_USER_DIR (saved preferences and cache).
+using System;
+using System.Collections.Concurrent;
+using System.Globalization;
+using System.IO;
+using System.Threading;
+using AlleTro;
+using StandIn;
+using UnityEngine;
+
+public static class Program
+{
+	public static void Main()
+	{
+		string port = Environment.GetEnvironmentVariable("SHEETS_PORT") ?? "8765";
+		string userDir = Environment.GetEnvironmentVariable("GAME_USER_DIR") ?? Path.Combine(Path.GetTempPath(), "racing-example");
+		if (Environment.GetEnvironmentVariable("STANDIN_WWW_HOST") == null)
+		{
+			Environment.SetEnvironmentVariable("STANDIN_WWW_HOST", "http://127.0.0.1:" + port);
+		}
+		SheetService service = new SheetService(Path.Combine(AppContext.BaseDirectory, "sheets"), GoogleSpreadsheet.PASSWORD, int.Parse(port));
+		service.Start();
+
+		Host.SetDataFolders(Path.Combine(AppContext.BaseDirectory, "Data"), userDir);
+		Host.SetScreen(1280, 720);
+		BuildScene(service.Url);
+		Run();
+
+		Host.Quit();
+		service.Stop();
+	}
+
+	private static void BuildScene(string serviceUrl)
+	{
+		GameObject sheets = Inactive("gss1");
+		GoogleSpreadsheet gss1 = sheets.AddComponent<GoogleSpreadsheet>();
+		gss1.webServiceUrl = serviceUrl;
+		gss1.spreadsheetId = "TestSpreadsheet";
+		gss1.worksheetNames.Add("Leaf1");
+		sheets.SetActive(true);
+
+		GameObject test = Inactive("GoogleSpreadsheetTest");
+		test.AddComponent<GoogleSpreadsheetTest>().gss1 = gss1;
+		test.SetActive(true);
+
+		GameObject fish = Inactive("Fish");
+		Animation animation = fish.AddComponent<Animation>();
+		AnimationBlending blending = fish.AddComponent<AnimationBlending>();
+		blending.Anims = new AnimationClip[4];
+		string[] clips = { "swim", "eat", "dive", "turn", "roll" };
+		for (int i = 0; i < clips.Length; i++)
+		{
+			AnimationClip clip = new AnimationClip();
+			animation.AddClip(clip, clips[i]);
+			if (i != 1)
+			{
+				blending.Anims[i == 0 ? 0 : i - 1] = clip;
+			}
+		}
+		blending.fadeTime = 0.5f;
+		fish.SetActive(true);
+
+		GameObject playGames = Inactive("PlayGames");
+		playGames.AddComponent<JSUseExample>();
+		playGames.AddComponent<CSharpAPIHelper>();
+		playGames.SetActive(true);
+
+		new GameObject("Parse").AddComponent<InitializeParseInEditor>();
+	}
+
+	private static GameObject Inactive(string name)
+	{
+		GameObject gameObject = new GameObject(name);
+		gameObject.SetActive(false);
+		return gameObject;
+	}
+
+	private static void Run()
+	{
+		BlockingCollection<string> lines = new BlockingCollection<string>();
+		Thread reader = new Thread(delegate()
+		{
+			string line;
+			while ((line = Console.ReadLine()) != null)
+			{
+				lines.Add(line);
+			}
+			lines.CompleteAdding();
+		});
+		reader.IsBackground = true;
+		reader.Start();
+
+		int waitFrames = 0;
+		bool quit = false;
+		while (!quit)
+		{
+			while (waitFrames == 0 && !quit)
+			{
+				string line;
+				if (!lines.TryTake(out line))
+				{
+					quit = lines.IsCompleted;
+					break;
+				}
+				string[] words = line.Trim().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+				if (words.Length == 0)
+				{
+					continue;
+				}
+				switch (words[0])
+				{
+					case "quit":
+						quit = true;
+						break;
+					case "wait":
+						waitFrames = int.Parse(words[1]);
+						break;
+					case "press":
+						Host.Press(words[1]);
+						break;
+					case "release":
+						Host.Release(words[1]);
+						break;
+					case "click":
+						Host.Click(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
+						break;
+					case "send":
+						Host.Send(words[1], words[2]);
+						break;
+					default:
+						Console.WriteLine("Unknown command: " + line);
+						break;
+				}
+			}
+			Host.Frame();
+			if (waitFrames > 0)
+			{
+				waitFrames--;
+			}
+			Thread.Sleep((int)(Host.FrameTime * 1000));
+		}
+	}
+}

@@ -1,0 +1,208 @@
+// Engine stand-in (UnityEngine): components, behaviours and coroutines, with the lifecycle calls
+// (Awake, OnEnable, Start, OnDisable) found by name, private or public, as the engine finds them.
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public class Component : Object
+	{
+		private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		private bool awoken;
+
+		public GameObject gameObject { get; internal set; }
+
+		public Transform transform
+		{
+			get { return gameObject.transform; }
+		}
+
+		public override string name
+		{
+			get { return gameObject.name; }
+			set { gameObject.name = value; }
+		}
+
+		public T GetComponent<T>()
+		{
+			return gameObject.GetComponent<T>();
+		}
+
+		internal virtual void Activate()
+		{
+			if (!awoken)
+			{
+				awoken = true;
+				Call("Awake");
+			}
+		}
+
+		internal virtual void Deactivate()
+		{
+		}
+
+		/// <summary>
+		/// Calls the parameterless method of that name, if the component has one; an exception is
+		/// logged as the engine logs it, and the frame goes on.
+		/// </summary>
+		internal bool Call(string methodName)
+		{
+			MethodInfo method = findMethod(GetType(), methodName);
+			if (method == null)
+			{
+				return false;
+			}
+			try
+			{
+				method.Invoke(this, null);
+			}
+			catch (TargetInvocationException e)
+			{
+				Debug.LogError(e.InnerException.ToString());
+			}
+			return true;
+		}
+
+		private static MethodInfo findMethod(System.Type type, string methodName)
+		{
+			string key = type.FullName + "." + methodName;
+			MethodInfo method;
+			if (!methods.TryGetValue(key, out method))
+			{
+				for (System.Type t = type; t != null && method == null; t = t.BaseType)
+				{
+					method = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
+				}
+				methods[key] = method;
+			}
+			return method;
+		}
+	}
+
+	public class Behaviour : Component
+	{
+		private bool isEnabled = true;
+
+		public bool enabled
+		{
+			get { return isEnabled; }
+			set
+			{
+				if (value == isEnabled)
+				{
+					return;
+				}
+				isEnabled = value;
+				if (gameObject.activeInHierarchy)
+				{
+					Call(value ? "OnEnable" : "OnDisable");
+				}
+			}
+		}
+
+		internal bool Live
+		{
+			get { return isEnabled && gameObject.activeInHierarchy; }
+		}
+
+		internal override void Activate()
+		{
+			base.Activate();
+			if (isEnabled && gameObject.activeInHierarchy)
+			{
+				Call("OnEnable");
+			}
+		}
+
+		internal override void Deactivate()
+		{
+			if (isEnabled)
+			{
+				Call("OnDisable");
+			}
+		}
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool started;
+
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			Coroutine coroutine = new Coroutine(this, routine);
+			coroutine.Step();
+			return coroutine;
+		}
+
+		public void StopCoroutine(Coroutine routine)
+		{
+			if (routine != null)
+			{
+				routine.Done = true;
+			}
+		}
+
+		internal override void Deactivate()
+		{
+			base.Deactivate();
+			Coroutine.StopAll(this);
+		}
+	}
+
+	public sealed class WaitForEndOfFrame
+	{
+	}
+
+	/// <summary>
+	/// A running coroutine: it resumes the frame after it yields null or a number, and at the end
+	/// of the frame after it yields a WaitForEndOfFrame.
+	/// </summary>
+	public sealed class Coroutine
+	{
+		internal static readonly List<Coroutine> Running = new List<Coroutine>();
+		private readonly MonoBehaviour owner;
+		private readonly IEnumerator routine;
+		private int resumeFrame;
+		internal bool AtEndOfFrame;
+		internal bool Done;
+
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
+		{
+			this.owner = owner;
+			this.routine = routine;
+			Running.Add(this);
+		}
+
+		internal bool Due(bool endOfFrame)
+		{
+			return !Done && owner.gameObject.activeInHierarchy && AtEndOfFrame == endOfFrame && (endOfFrame || resumeFrame <= Time.frameCount);
+		}
+
+		internal void Step()
+		{
+			try
+			{
+				Done = Done || !routine.MoveNext();
+			}
+			catch (System.Exception e)
+			{
+				Debug.LogError(e.ToString());
+				Done = true;
+			}
+			AtEndOfFrame = !Done && routine.Current is WaitForEndOfFrame;
+			resumeFrame = Time.frameCount + 1;
+		}
+
+		internal static void StopAll(MonoBehaviour owner)
+		{
+			foreach (Coroutine coroutine in Running)
+			{
+				if (coroutine.owner == owner)
+				{
+					coroutine.Done = true;
+				}
+			}
+		}
+	}
+}
