@@ -37,6 +37,56 @@ public static class Program
 
 	private static void BuildScene(string serviceUrl)
 	{
+		GameObject config = Inactive("CoreConfig");
+		CoreConfig coreConfig = config.AddComponent<CoreConfig>();
+		for (int i = 0; i < 2; i++)
+		{
+			CoreConfig.PlayerData player = new CoreConfig.PlayerData();
+			player.playerSelection = new GameObject("PlayerSelection" + i);
+			player.iniSelectionPosition = new Vector3(i * 4f - 2f, 0f, 0f);
+			coreConfig.players.Add(player);
+		}
+		for (int i = 0; i < 4; i++)
+		{
+			coreConfig.checkpointTimes_ShotsOn.Add(30f);
+			coreConfig.checkpointTimes_ShotsOff.Add(30f);
+		}
+		config.SetActive(true);
+
+		GameObject mainCamera = new GameObject("Main Camera");
+		mainCamera.tag = "MainCamera";
+		mainCamera.AddComponent<Camera>();
+		CameraFollow cameraFollow = mainCamera.AddComponent<CameraFollow>();
+
+		GameObject player0 = Inactive("Player");
+		player0.layer = LayerMask.NameToLayer("Player");
+		player0.AddComponent<BoxCollider>().size = new Vector3(2f, 1.5f, 4f);
+		player0.AddComponent<Player>();
+		player0.SetActive(true);
+
+		new GameObject("Database").AddComponent<Database>();
+
+		float loaded = 0f;
+		EventManager.Loading += delegate(object sender, LoadingEventArgs e)
+		{
+			loaded += e.Step;
+			if (loaded > 0.999f)
+			{
+				Debug.Log("[Example] loaded: player 0 forward speed " + coreConfig.players[0].speed.speedPlayer_GameDirectionFW + ", camera fov " + cameraFollow.fovDefault + ", boss duration " + coreConfig.boss.BossDuration);
+			}
+		};
+		EventManager.InitializeSpawn += delegate(object sender, InitializeSpawnEventArgs e)
+		{
+			Debug.Log("[Example] spawn list of " + e.Spawn.Count);
+		};
+		GameObject tuning = Inactive("TuningSheets");
+		GoogleSpreadsheet tuningSheets = tuning.AddComponent<GoogleSpreadsheet>();
+		tuningSheets.webServiceUrl = serviceUrl;
+		tuningSheets.spreadsheetId = "RacingTuning";
+		tuningSheets.worksheetNames.AddRange(new string[] { "Players", "Upgrades", "Checkpoints", "Spawn", "Camera", "Opponent", "LevelsXP", "GeneralConfig", "GameplayEvents" });
+		tuning.AddComponent<GoogleDatabase>().realDatabase = tuningSheets;
+		tuning.SetActive(true);
+
 		GameObject sheets = Inactive("gss1");
 		GoogleSpreadsheet gss1 = sheets.AddComponent<GoogleSpreadsheet>();
 		gss1.webServiceUrl = serviceUrl;

@@ -27,13 +27,20 @@ public sealed class Stage : IDisposable
 		Console.SetOut(Log);
 	}
 
-	public string StartService()
+	/// <summary>A new start of the game on this machine: a new scene, the saved preferences read back.</summary>
+	public void Restart()
+	{
+		Host.Reset();
+		Host.SetDataFolders(Path.Combine(UserDir, "Data"), UserDir);
+	}
+
+	public string StartService(string dataFolder = null)
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
-		Service = new SheetService(Path.Combine(AppContext.BaseDirectory, "sheets"), GoogleSpreadsheet.PASSWORD, port);
+		Service = new SheetService(dataFolder ?? Path.Combine(AppContext.BaseDirectory, "sheets"), GoogleSpreadsheet.PASSWORD, port);
 		Service.Start();
 		Environment.SetEnvironmentVariable("STANDIN_WWW_HOST", "http://127.0.0.1:" + port);
 		return Service.Url;

@@ -89,7 +89,8 @@ public class GoogleDatabase : MonoBehaviour
         
         #region Camera
         
-        // Only progress is reported here. readDatabaseCamera is not called.
+        dataOK = dataOK && readDatabaseCamera(database.GetOfflineData("Camera"));
+        
         EventManager.OnLoading(loadingStep);
         yield return 0;
         

@@ -19,6 +19,12 @@ namespace UnityEngine
 			clips.Add(clip);
 		}
 
+		/// <summary>Plays the first clip.</summary>
+		public bool Play()
+		{
+			return clips.Count > 0 && Play(clips[0].name);
+		}
+
 		public bool Play(string animation)
 		{
 			if (!has(animation))
@@ -52,6 +58,34 @@ namespace UnityEngine
 			}
 			weights[animation] = targetWeight;
 			report("blends " + animation + " to weight " + targetWeight + " over " + fadeLength + " s");
+		}
+
+		public void Rewind()
+		{
+			report("rewinds");
+		}
+
+		public void Rewind(string animation)
+		{
+			report("rewinds " + animation);
+		}
+
+		/// <summary>Applies the current frame of what plays.</summary>
+		public void Sample()
+		{
+			report("samples");
+		}
+
+		public void Stop()
+		{
+			weights.Clear();
+			report("stops");
+		}
+
+		public void Stop(string animation)
+		{
+			weights.Remove(animation);
+			report("stops " + animation);
 		}
 
 		private bool has(string animation)

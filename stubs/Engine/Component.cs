@@ -10,6 +10,7 @@ namespace UnityEngine
 	{
 		private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		private bool awoken;
+		internal bool started;
 
 		public GameObject gameObject { get; internal set; }
 
@@ -29,6 +30,32 @@ namespace UnityEngine
 			return gameObject.GetComponent<T>();
 		}
 
+		internal Component Copy(GameObject owner)
+		{
+			Component copy = (Component)MemberwiseClone();
+			copy.gameObject = owner;
+			copy.awoken = false;
+			copy.started = false;
+			return copy;
+		}
+
+		/// <summary>Points the fields that refer to an original at its copy.</summary>
+		internal void Remap(Dictionary<Object, Object> copies)
+		{
+			for (System.Type t = GetType(); t != typeof(Component); t = t.BaseType)
+			{
+				foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					Object value = field.GetValue(this) as Object;
+					Object copy;
+					if (value != null && copies.TryGetValue(value, out copy))
+					{
+						field.SetValue(this, copy);
+					}
+				}
+			}
+		}
+
 		internal virtual void Activate()
 		{
 			if (!awoken)
@@ -46,16 +73,16 @@ namespace UnityEngine
 		/// Calls the parameterless method of that name, if the component has one; an exception is
 		/// logged as the engine logs it, and the frame goes on.
 		/// </summary>
-		internal bool Call(string methodName)
+		internal bool Call(string methodName, object argument = null)
 		{
-			MethodInfo method = findMethod(GetType(), methodName);
+			MethodInfo method = findMethod(GetType(), methodName, argument == null ? System.Type.EmptyTypes : new System.Type[] { argument.GetType() });
 			if (method == null)
 			{
 				return false;
 			}
 			try
 			{
-				method.Invoke(this, null);
+				method.Invoke(this, argument == null ? null : new object[] { argument });
 			}
 			catch (TargetInvocationException e)
 			{
@@ -64,15 +91,15 @@ namespace UnityEngine
 			return true;
 		}
 
-		private static MethodInfo findMethod(System.Type type, string methodName)
+		private static MethodInfo findMethod(System.Type type, string methodName, System.Type[] parameters)
 		{
-			string key = type.FullName + "." + methodName;
+			string key = type.FullName + "." + methodName + parameters.Length;
 			MethodInfo method;
 			if (!methods.TryGetValue(key, out method))
 			{
 				for (System.Type t = type; t != null && method == null; t = t.BaseType)
 				{
-					method = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
+					method = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, parameters, null);
 				}
 				methods[key] = method;
 			}
@@ -126,7 +153,6 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		internal bool started;
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{

@@ -3,11 +3,17 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	public enum SendMessageOptions
+	{
+		RequireReceiver,
+		DontRequireReceiver
+	}
+
 	public sealed class GameObject : Object
 	{
 		internal static readonly List<GameObject> All = new List<GameObject>();
 		internal readonly List<Component> components = new List<Component>();
-		private bool activeSelf = true;
+		internal bool activeSelf = true;
 
 		public GameObject(string name)
 		{
@@ -27,6 +33,8 @@ namespace UnityEngine
 		}
 
 		public int layer { get; set; }
+
+		public string tag { get; set; }
 
 		public bool activeInHierarchy
 		{
@@ -135,18 +143,68 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName)
 		{
-			if (!receive(methodName))
+			if (!Receive(methodName, null))
 			{
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 			}
 		}
 
-		private bool receive(string methodName)
+		/// <summary>To every component of this object and of its children.</summary>
+		public void BroadcastMessage(string methodName, SendMessageOptions options)
+		{
+			bool received = false;
+			foreach (Transform child in GetComponentsInChildren<Transform>())
+			{
+				received |= child.gameObject.Receive(methodName, null);
+			}
+			if (!received && options == SendMessageOptions.RequireReceiver)
+			{
+				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+			}
+		}
+
+		/// <summary>
+		/// A copy of this object with its children and components, inactive until the copy is whole:
+		/// field values are copied, and those that point into the copied hierarchy point at the
+		/// copies.
+		/// </summary>
+		internal GameObject Clone(Dictionary<Object, Object> copies)
+		{
+			GameObject clone = new GameObject(name);
+			clone.activeSelf = false;
+			clone.layer = layer;
+			clone.tag = tag;
+			clone.transform.localPosition = transform.localPosition;
+			clone.transform.rotation = transform.rotation;
+			copies[this] = clone;
+			copies[transform] = clone.transform;
+			for (int i = 1; i < components.Count; i++)
+			{
+				Component copy = components[i].Copy(clone);
+				clone.components.Add(copy);
+				copies[components[i]] = copy;
+			}
+			foreach (Transform child in transform.children)
+			{
+				GameObject childClone = child.gameObject.Clone(copies);
+				childClone.transform.parent = clone.transform;
+				childClone.activeSelf = child.gameObject.activeSelf;
+			}
+			return clone;
+		}
+
+		internal void Activate(bool value)
+		{
+			activeSelf = !value;
+			SetActive(value);
+		}
+
+		internal bool Receive(string methodName, object argument)
 		{
 			bool received = false;
 			foreach (Component component in components.ToArray())
 			{
-				received |= component.Call(methodName);
+				received |= component.Call(methodName, argument);
 			}
 			return received;
 		}

@@ -9,6 +9,7 @@ namespace StandIn
 	public static class Host
 	{
 		public const float FrameTime = 1f / 60f;
+		private static float fixedTime;
 
 		/// <summary>Runs one frame: Start, Update, coroutines, LateUpdate, OnGUI, end-of-frame coroutines.</summary>
 		public static void Frame()
@@ -23,6 +24,12 @@ namespace StandIn
 					behaviour.started = true;
 					behaviour.Call("Start");
 				}
+			}
+			while (fixedTime + Time.fixedDeltaTime <= Time.time)
+			{
+				fixedTime += Time.fixedDeltaTime;
+				call("FixedUpdate");
+				Physics.Step();
 			}
 			call("Update");
 			resume(false);
@@ -92,9 +99,19 @@ namespace StandIn
 			PlayerPrefs.Save();
 		}
 
-		/// <summary>Drops every object of the scene and starts time and input afresh.</summary>
+		/// <summary>
+		/// Unloads the scene, as the engine does: every active object is disabled (OnDisable) and
+		/// dropped, and time and input start afresh.
+		/// </summary>
 		public static void Reset()
 		{
+			foreach (GameObject gameObject in GameObject.All.ToArray())
+			{
+				if (gameObject.transform.parent == null)
+				{
+					gameObject.SetActive(false);
+				}
+			}
 			GameObject.All.Clear();
 			Coroutine.Running.Clear();
 			Input.Down.Clear();
@@ -102,6 +119,7 @@ namespace StandIn
 			GUI.Click = null;
 			Time.frameCount = 0;
 			Time.time = 0f;
+			fixedTime = 0f;
 			Time.deltaTime = 0f;
 		}
 

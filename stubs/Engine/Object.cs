@@ -24,6 +24,27 @@ namespace UnityEngine
 		{
 		}
 
+		/// <summary>A copy of the object (a GameObject, or a component with its GameObject) at that place.</summary>
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		{
+			GameObject source = original as GameObject ?? ((Component)original).gameObject;
+			System.Collections.Generic.Dictionary<Object, Object> copies = new System.Collections.Generic.Dictionary<Object, Object>();
+			GameObject clone = source.Clone(copies);
+			clone.name = source.name + "(Clone)";
+			foreach (Object copy in copies.Values)
+			{
+				Component component = copy as Component;
+				if (component != null)
+				{
+					component.Remap(copies);
+				}
+			}
+			clone.transform.position = position;
+			clone.transform.rotation = rotation;
+			clone.Activate(source.activeSelf);
+			return copies[original];
+		}
+
 		public static implicit operator bool(Object exists)
 		{
 			return !ReferenceEquals(exists, null);

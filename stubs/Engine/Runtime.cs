@@ -10,6 +10,11 @@ namespace UnityEngine
 
 		public static float deltaTime { get; internal set; }
 
+		public static float fixedDeltaTime
+		{
+			get { return 0.02f; }
+		}
+
 		public static int frameCount { get; internal set; }
 	}
 
@@ -65,6 +70,19 @@ namespace UnityEngine
 		{
 			get { return "1.0"; }
 		}
+
+		/// <summary>The editor's, as the scene runs in the editor's play mode.</summary>
+		public static RuntimePlatform platform
+		{
+			get { return RuntimePlatform.LinuxEditor; }
+		}
+	}
+
+	public enum RuntimePlatform
+	{
+		LinuxEditor,
+		Android,
+		IPhonePlayer
 	}
 
 	public static class Input
@@ -92,6 +110,29 @@ namespace UnityEngine
 		{
 			return Click.HasValue && position.Contains(Click.Value);
 		}
+
+		public static void Label(Rect position, string text, GUIStyle style)
+		{
+			Debug.Log("[GUI] " + text + " " + style.normal.textColor);
+		}
+	}
+
+	public enum TextAnchor
+	{
+		UpperLeft,
+		UpperCenter
+	}
+
+	public class GUIStyleState
+	{
+		public Color textColor;
+	}
+
+	public class GUIStyle
+	{
+		public TextAnchor alignment;
+		public int fontSize;
+		public GUIStyleState normal = new GUIStyleState();
 	}
 
 	public sealed class HideInInspector : System.Attribute

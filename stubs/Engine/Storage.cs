@@ -127,6 +127,28 @@ namespace UnityEngine
 			asset.bytes = File.ReadAllBytes(file);
 			return asset;
 		}
+
+		/// <summary>Every component of that type on the scene's objects, as an array of that type.</summary>
+		public static Object[] FindObjectsOfTypeAll(System.Type type)
+		{
+			List<Object> found = new List<Object>();
+			foreach (GameObject gameObject in GameObject.All)
+			{
+				foreach (Component component in gameObject.components)
+				{
+					if (type.IsInstanceOfType(component))
+					{
+						found.Add(component);
+					}
+				}
+			}
+			System.Array array = System.Array.CreateInstance(type, found.Count);
+			for (int i = 0; i < found.Count; i++)
+			{
+				array.SetValue(found[i], i);
+			}
+			return (Object[])array;
+		}
 	}
 
 	/// <summary>

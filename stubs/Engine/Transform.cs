@@ -11,6 +11,14 @@ namespace UnityEngine
 
 		public Vector3 localPosition { get; set; }
 
+		public Quaternion rotation { get; set; }
+
+		/// <summary>Turns by Euler angles in degrees.</summary>
+		public void Rotate(Vector3 eulers)
+		{
+			rotation = Quaternion.Euler(rotation.euler + eulers);
+		}
+
 		public Vector3 position
 		{
 			get { return parentTransform == null ? localPosition : parentTransform.position + localPosition; }
