@@ -6,6 +6,7 @@
 // Settings: SHEETS_PORT (the service's port, 8765), GAME_USER_DIR (saved preferences and cache).
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Threading;
@@ -65,6 +66,33 @@ public static class Program
 		player0.SetActive(true);
 
 		new GameObject("Database").AddComponent<Database>();
+
+		Material[] roadMaterials = { new Material(), new Material() };
+		GameObject track = Inactive("TrackGenerator");
+		TrackGenerator generator = track.AddComponent<TrackGenerator>();
+		generator.themeList = new List<TrackGenerator.ThemeData>();
+		foreach (ThemeId themeId in new ThemeId[] { ThemeId.City, ThemeId.Desert })
+		{
+			TrackGenerator.ThemeData theme = new TrackGenerator.ThemeData();
+			theme.themeID = themeId;
+			theme.prefabs = new List<TrackGenerator.ThemeData.PrefabData>();
+			for (int trackID = 0; trackID < 2; trackID++)
+			{
+				// A blank placeholder model: a renderer and its random material.
+				GameObject prefab = Inactive(themeId + "Block" + trackID);
+				TrackRandomMaterial randomMaterial = prefab.AddComponent<TrackRandomMaterial>();
+				randomMaterial.rendererRandom = prefab.AddComponent<MeshRenderer>();
+				randomMaterial.materials = roadMaterials;
+				TrackGenerator.ThemeData.PrefabData prefabData = new TrackGenerator.ThemeData.PrefabData();
+				prefabData.prefab = prefab;
+				prefabData.trackID = trackID;
+				prefabData.amount = 3;
+				theme.prefabs.Add(prefabData);
+			}
+			generator.themeList.Add(theme);
+		}
+		track.AddComponent<TrackManager>();
+		track.SetActive(true);
 
 		float loaded = 0f;
 		EventManager.Loading += delegate(object sender, LoadingEventArgs e)
