@@ -67,6 +67,24 @@ public static class Program
 
 		new GameObject("Database").AddComponent<Database>();
 
+		RenderSettings.skybox = new Material();
+		GameObject selectionObject = Inactive("SelectionManager");
+		SelectionManager selection = selectionObject.AddComponent<SelectionManager>();
+		selection.selectionScenaryLand = new GameObject("SelectionLand");
+		selection.selectionScenaryAir = new GameObject("SelectionAir");
+		selection.selectionBlocksLand = new List<GameObject>();
+		selection.selectionBlocksAir = new List<GameObject>();
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject landBlock = new GameObject("SelectionLandBlock" + i);
+			landBlock.transform.parent = selection.selectionScenaryLand.transform;
+			selection.selectionBlocksLand.Add(landBlock);
+			GameObject airBlock = new GameObject("SelectionAirBlock" + i);
+			airBlock.transform.parent = selection.selectionScenaryAir.transform;
+			selection.selectionBlocksAir.Add(airBlock);
+		}
+		selectionObject.SetActive(true);
+
 		Material[] roadMaterials = { new Material(), new Material() };
 		GameObject track = Inactive("TrackGenerator");
 		TrackGenerator generator = track.AddComponent<TrackGenerator>();
