@@ -67,6 +67,15 @@ public static class Program
 
 		new GameObject("Database").AddComponent<Database>();
 
+		new GameObject("Tutorial").AddComponent<Tutorial>();
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject opponent = new GameObject("Opponent" + i);
+			opponent.layer = LayerMask.NameToLayer("Opponent");
+			opponent.AddComponent<BoxCollider>().size = new Vector3(2f, 1.5f, 4f);
+			opponent.transform.position = new Vector3((i - 1) * LaneManager.LaneWidth, 0f, 40f + i * 30f);
+		}
+
 		RenderSettings.skybox = new Material();
 		GameObject selectionObject = Inactive("SelectionManager");
 		SelectionManager selection = selectionObject.AddComponent<SelectionManager>();
