@@ -58,6 +58,25 @@ public static class Program
 		mainCamera.tag = "MainCamera";
 		mainCamera.AddComponent<Camera>();
 		CameraFollow cameraFollow = mainCamera.AddComponent<CameraFollow>();
+		mainCamera.GetComponent<Camera>().cullingMask = 1;
+		GameObject uiCamera = new GameObject("UI Camera");
+		uiCamera.AddComponent<Camera>().cullingMask = 1 << LayerMask.NameToLayer("UI");
+
+		GameObject boss = new GameObject("Boss");
+		new GameObject("BossEvent").AddComponent<BossEventController>().boss = boss;
+		GameObject bossText = Inactive("BossFloatingText");
+		bossText.layer = LayerMask.NameToLayer("UI");
+		bossText.AddComponent<UILabel>().text = "BOSS";
+		bossText.AddComponent<BossFloatingText>().worldCamera = mainCamera.GetComponent<Camera>();
+		bossText.SetActive(true);
+		GameObject bossReward = Inactive("BossReward");
+		bossReward.AddComponent<UILabel>();
+		bossReward.AddComponent<UIBossReward>();
+		bossReward.SetActive(true);
+		GameObject bossTimeBar = Inactive("BossTimeBar");
+		bossTimeBar.AddComponent<UISprite>();
+		bossTimeBar.AddComponent<UIBossTimeBar>();
+		bossTimeBar.SetActive(true);
 
 		GameObject player0 = Inactive("Player");
 		player0.layer = LayerMask.NameToLayer("Player");

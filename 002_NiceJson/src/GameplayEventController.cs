@@ -49,8 +49,8 @@ public abstract class GameplayEventController : MonoBehaviour
 		// excludes its max.
 		distanceToNear = UnityEngine.Random.Range(e.DistToNearMin, e.DistToNearMax + 1) * checkpointDistance + spawnOffset + checkpointOffset + eventOffset;
 
-		// Int Random.Range excludes DistToEventMax, so that value is never picked.
-		distanceToEvent = UnityEngine.Random.Range(e.DistToEventMin, e.DistToEventMax);
+		// The +1 makes DistToEventMax a possible pick too, as above.
+		distanceToEvent = UnityEngine.Random.Range(e.DistToEventMin, e.DistToEventMax + 1);
 
 		duration = e.EventDuration;
 
