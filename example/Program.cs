@@ -86,6 +86,8 @@ public static class Program
 
 		new GameObject("Database").AddComponent<Database>();
 
+		BuildItems();
+
 		new GameObject("Tutorial").AddComponent<Tutorial>();
 		for (int i = 0; i < 3; i++)
 		{
@@ -195,6 +197,51 @@ public static class Program
 		playGames.SetActive(true);
 
 		new GameObject("Parse").AddComponent<InitializeParseInEditor>();
+	}
+
+	/// <summary>One of each track item, with the parts each needs.</summary>
+	private static void BuildItems()
+	{
+		new GameObject("Traffic").AddComponent<ItemKinematics>();
+
+		GameObject reductive = new GameObject("Reductive");
+		GameObject reductiveModel = new GameObject("ReductiveModel");
+		reductiveModel.transform.parent = reductive.transform;
+		GameObject reductiveItem = Inactive("ReductiveItem");
+		reductiveItem.transform.parent = reductiveModel.transform;
+		reductiveItem.AddComponent<MeshRenderer>().sharedMaterial = new Material();
+		reductiveItem.AddComponent<Animation>().AddClip(new AnimationClip(), "ReductiveTake");
+		ItemReductive itemReductive = reductiveItem.AddComponent<ItemReductive>();
+		itemReductive.goodColor = Color.green;
+		itemReductive.evilColor = Color.red;
+		reductiveItem.SetActive(true);
+
+		GameObject slipstream = Inactive("Slipstream");
+		slipstream.AddComponent<MeshRenderer>().sharedMaterial = new Material();
+		Animation slipstreamAnimation = slipstream.AddComponent<Animation>();
+		slipstreamAnimation.AddClip(new AnimationClip(), "ItemSlipsteam_GameDirectionFW");
+		slipstreamAnimation.AddClip(new AnimationClip(), "ItemSlipsteam_GameDirectionBW");
+		ItemSlipsteam itemSlipsteam = slipstream.AddComponent<ItemSlipsteam>();
+		itemSlipsteam.enabledColor = Color.green;
+		itemSlipsteam.disabledColor = Color.red;
+		slipstream.SetActive(true);
+
+		GameObject coin = new GameObject("Coin");
+		coin.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
+		coin.AddComponent<CoinTrigger>();
+		coin.AddComponent<ItemRotate>();
+		coin.transform.position = new Vector3(0f, 0f, 60f);
+		GameObject checkpoint = new GameObject("Checkpoint");
+		checkpoint.AddComponent<BoxCollider>().size = new Vector3(15f, 5f, 1f);
+		checkpoint.AddComponent<CheckpointTrigger>();
+		checkpoint.transform.position = new Vector3(0f, 0f, 600f);
+		GameObject ramp = new GameObject("Ramp");
+		ramp.AddComponent<BoxCollider>().size = new Vector3(3f, 1f, 10f);
+		ramp.AddComponent<Ramp>();
+		ramp.transform.position = new Vector3(0f, 0f, 200f);
+		GameObject tree = Inactive("Tree");
+		tree.AddComponent<AtrezoFollow>().posFromPlayer = new Vector3(-10f, 0f, 80f);
+		tree.SetActive(true);
 	}
 
 	private static GameObject Inactive(string name)
