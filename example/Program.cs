@@ -87,6 +87,7 @@ public static class Program
 		new GameObject("Database").AddComponent<Database>();
 
 		BuildItems();
+		BuildUI();
 
 		new GameObject("Tutorial").AddComponent<Tutorial>();
 		for (int i = 0; i < 3; i++)
@@ -242,6 +243,48 @@ public static class Program
 		GameObject tree = Inactive("Tree");
 		tree.AddComponent<AtrezoFollow>().posFromPlayer = new Vector3(-10f, 0f, 80f);
 		tree.SetActive(true);
+	}
+
+	/// <summary>The menu and screen UI: root, panel, resolution devices, buttons and the FPS display.</summary>
+	private static void BuildUI()
+	{
+		new GameObject("UIRoot").AddComponent<UIRoot>();
+		GameObject resolutionObject = Inactive("GUIResolution");
+		GUIResolution resolution = resolutionObject.AddComponent<GUIResolution>();
+		resolution.deviceList = new GUIResolution.Device[] { Device("iPad", 1024, 768, 1f), Device("iPhone5", 1136, 640, 1f), Device("Nexus7", 1280, 800, 1.5f) };
+		resolution.useForBothLandscapePortrait = true;
+		resolutionObject.SetActive(true);
+		GameObject panel = new GameObject("Panel");
+		panel.AddComponent<UIPanel>();
+		panel.AddComponent<GUIRefresh>();
+		GameObject background = Inactive("Background");
+		background.transform.parent = panel.transform;
+		background.AddComponent<UITexture>();
+		GUITextureResolution textureResolution = background.AddComponent<GUITextureResolution>();
+		textureResolution.ipad = new Texture2D();
+		textureResolution.iphone = new Texture2D();
+		background.SetActive(true);
+
+		GameObject coinsx2 = new GameObject("Coinsx2");
+		coinsx2.AddComponent<UISprite>();
+		coinsx2.AddComponent<UICoinsx2>();
+		GameObject playButton = new GameObject("PlayButton");
+		UISprite playSprite = playButton.AddComponent<UISprite>();
+		playSprite.width = 200;
+		playSprite.height = 80;
+		playButton.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
+		playButton.AddComponent<UIAdjustCollider>();
+		new GameObject("FPSDisplay").AddComponent<FPSDisplay>();
+	}
+
+	private static GUIResolution.Device Device(string name, int width, int height, float pixelSize)
+	{
+		GUIResolution.Device device = new GUIResolution.Device();
+		device.name = name;
+		device.width = width;
+		device.height = height;
+		device.pixelSize = pixelSize;
+		return device;
 	}
 
 	private static GameObject Inactive(string name)

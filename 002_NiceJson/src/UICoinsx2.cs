@@ -10,9 +10,13 @@ public class UICoinsx2 : MonoBehaviour {
 		EventManager.EndRace += new EventHandler<EventArgs> (endRaceHandler);
 	}
 
+	private void Start(){
+		// Hidden once at start; race end shows it.
+		gameObject.SetActive (false);
+	}
+
 	private void OnEnable(){
 		EventManager.DoubleScoreCoins += new EventHandler<EventArgs> (doubleScoreCoinsHandler);
-		gameObject.SetActive (false);
 	}
 
 	private void OnDisable(){

@@ -11,12 +11,16 @@ namespace StandIn
 		public const float FrameTime = 1f / 60f;
 		private static float fixedTime;
 
-		/// <summary>Runs one frame: Start, Update, coroutines, LateUpdate, OnGUI, end-of-frame coroutines.</summary>
-		public static void Frame()
+		/// <summary>
+		/// Runs one frame that took that long (a sixtieth of a second unless told): Start, the fixed
+		/// steps due (FixedUpdate, triggers), Update, coroutines, LateUpdate, OnGUI, end-of-frame
+		/// coroutines.
+		/// </summary>
+		public static void Frame(float deltaTime = FrameTime)
 		{
 			Time.frameCount++;
-			Time.deltaTime = FrameTime;
-			Time.time += FrameTime;
+			Time.deltaTime = deltaTime;
+			Time.time += deltaTime;
 			foreach (MonoBehaviour behaviour in liveBehaviours())
 			{
 				if (!behaviour.started && behaviour.Live)

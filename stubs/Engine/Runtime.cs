@@ -71,10 +71,17 @@ namespace UnityEngine
 			get { return "1.0"; }
 		}
 
-		/// <summary>The editor's, as the scene runs in the editor's play mode.</summary>
+		/// <summary>
+		/// The editor's, as the scene runs in the editor's play mode, unless the setting
+		/// STANDIN_PLATFORM names another (Android, IPhonePlayer).
+		/// </summary>
 		public static RuntimePlatform platform
 		{
-			get { return RuntimePlatform.LinuxEditor; }
+			get
+			{
+				RuntimePlatform platform;
+				return System.Enum.TryParse(System.Environment.GetEnvironmentVariable("STANDIN_PLATFORM"), out platform) ? platform : RuntimePlatform.LinuxEditor;
+			}
 		}
 	}
 
@@ -113,7 +120,7 @@ namespace UnityEngine
 
 		public static void Label(Rect position, string text, GUIStyle style)
 		{
-			Debug.Log("[GUI] " + text + " " + style.normal.textColor);
+			Debug.Log("[GUI] label at (" + position.x + ", " + position.y + "): " + text + " " + style.normal.textColor);
 		}
 	}
 
