@@ -17,6 +17,15 @@ public class GoogleSpreadsheetTests
 		return gss;
 	}
 
+	/// <summary>GetData, run until the callback has the sheet.</summary>
+	private static JsonArray GetData(Stage stage, GoogleSpreadsheet gss)
+	{
+		JsonArray data = null;
+		gss.GetData(delegate(JsonArray jsonArray) { data = jsonArray; });
+		Assert.True(stage.RunUntil(delegate() { return data != null; }));
+		return data;
+	}
+
 	private static string CacheFile(string worksheet)
 	{
 		return Path.Combine(GoogleSpreadsheet.GetTempPath(), "gss1_" + worksheet + ".dat");
@@ -28,11 +37,9 @@ public class GoogleSpreadsheetTests
 		using (Stage stage = new Stage())
 		{
 			GoogleSpreadsheet gss = Sheets(stage.StartService());
-			JsonArray data = null;
 
-			gss.GetData(delegate(JsonArray jsonArray) { data = jsonArray; });
+			JsonArray data = GetData(stage, gss);
 
-			Assert.True(stage.RunUntil(delegate() { return data != null; }));
 			Assert.Equal("Red Comet", data[0]["name"].ToString());
 			Assert.Equal(9f, (float)data[1]["speed"]);
 			Assert.True(File.Exists(CacheFile("Leaf1")));
@@ -47,9 +54,7 @@ public class GoogleSpreadsheetTests
 		using (Stage stage = new Stage())
 		{
 			GoogleSpreadsheet gss = Sheets(stage.StartService());
-			bool downloaded = false;
-			gss.GetData(delegate(JsonArray jsonArray) { downloaded = true; });
-			Assert.True(stage.RunUntil(delegate() { return downloaded; }));
+			GetData(stage, gss);
 			stage.Service.Stop();
 			JsonArray data = null;
 
@@ -65,21 +70,14 @@ public class GoogleSpreadsheetTests
 	{
 		using (Stage stage = new Stage())
 		{
-			string url = stage.StartService();
-			GoogleSpreadsheet gss = Sheets(url);
-			bool downloaded = false;
-			gss.GetData(delegate(JsonArray jsonArray) { downloaded = true; });
-			Assert.True(stage.RunUntil(delegate() { return downloaded; }));
+			GoogleSpreadsheet gss = Sheets(stage.StartService());
+			GetData(stage, gss);
 			gss.refreshDataFrequency = (int)GoogleSpreadsheet.RefreshFrequency.ALWAYS;
-			JsonArray unknownSheet = null;
-			JsonArray unreachable = null;
 
 			gss.spreadsheetId = "NoSuchSpreadsheet";
-			gss.GetData(delegate(JsonArray jsonArray) { unknownSheet = jsonArray; });
-			Assert.True(stage.RunUntil(delegate() { return unknownSheet != null; }));
+			GetData(stage, gss);
 			stage.Service.Stop();
-			gss.GetData(delegate(JsonArray jsonArray) { unreachable = jsonArray; });
-			Assert.True(stage.RunUntil(delegate() { return unreachable != null; }));
+			JsonArray unreachable = GetData(stage, gss);
 
 			Assert.Contains("The json format is not a Json Array : {\"error\"", stage.Log.ToString());
 			Assert.Contains("Connection error", stage.Log.ToString());
@@ -109,9 +107,7 @@ public class GoogleSpreadsheetTests
 		using (Stage stage = new Stage())
 		{
 			GoogleSpreadsheet gss = Sheets(stage.StartService());
-			bool downloaded = false;
-			gss.GetData(delegate(JsonArray jsonArray) { downloaded = true; });
-			Assert.True(stage.RunUntil(delegate() { return downloaded; }));
+			GetData(stage, gss);
 
 			gss.DeleteData("Leaf1");
 
