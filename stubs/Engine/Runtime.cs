@@ -126,7 +126,6 @@ namespace UnityEngine
 
 	public enum TextAnchor
 	{
-		UpperLeft,
 		UpperCenter
 	}
 

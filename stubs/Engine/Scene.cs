@@ -202,7 +202,7 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public int cullingMask = -1;
-		public float fieldOfView = 60f;
+		private const float fieldOfView = 60f;
 
 		/// <summary>The first enabled camera tagged MainCamera.</summary>
 		public static Camera main
