@@ -193,12 +193,6 @@ namespace UnityEngine
 			return clone;
 		}
 
-		internal void Activate(bool value)
-		{
-			activeSelf = !value;
-			SetActive(value);
-		}
-
 		internal bool Receive(string methodName, object argument)
 		{
 			bool received = false;

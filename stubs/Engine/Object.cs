@@ -41,7 +41,7 @@ namespace UnityEngine
 			}
 			clone.transform.position = position;
 			clone.transform.rotation = rotation;
-			clone.Activate(source.activeSelf);
+			clone.SetActive(source.activeSelf);
 			return copies[original];
 		}
 
