@@ -3,12 +3,17 @@
 // it turns typed lines into the engine's input (quit, or the end of input, runs one last frame so
 // that what was typed before it takes effect):
 //   wait N | press NAME | release NAME | click X Y | send OBJECT MESSAGE | quit
+// and, in place of the rest of the game, which raises the events and keeps the race state:
+//   event NAME [ARG ...] | set NAME VALUE | get NAME | move OBJECT X Y Z | show OBJECT | where OBJECT
+// Each game event is printed as it is raised, with the values its args carry.
 // Settings: SHEETS_PORT (the service's port, 8765), GAME_USER_DIR (saved preferences and cache).
 using System;
+using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using AlleTro;
 using StandIn;
@@ -30,6 +35,7 @@ public static class Program
 		Host.SetDataFolders(Path.Combine(AppContext.BaseDirectory, "Data"), userDir);
 		Host.SetScreen(1280, 720);
 		BuildScene(service.Url);
+		PrintEvents();
 		Run();
 
 		Host.Quit();
@@ -326,6 +332,7 @@ public static class Program
 				{
 					continue;
 				}
+				bool known = true;
 				switch (words[0])
 				{
 					case "quit":
@@ -346,9 +353,27 @@ public static class Program
 					case "send":
 						Host.Send(words[1], words[2]);
 						break;
-					default:
-						Console.WriteLine("Unknown command: " + line);
+					case "event":
+						known = words.Length > 1 && RaiseEvent(words);
 						break;
+					case "set":
+					case "get":
+						known = RaceState(words);
+						break;
+					case "move":
+						known = words.Length == 5 && Move(GameObject.Find(words[1]), words);
+						break;
+					case "show":
+					case "where":
+						known = words.Length == 2 && Show(FindAny(words[1]), words[0] == "show");
+						break;
+					default:
+						known = false;
+						break;
+				}
+				if (!known)
+				{
+					Console.WriteLine("Unknown command: " + line);
 				}
 			}
 			Host.Frame();
@@ -358,5 +383,184 @@ public static class Program
 			}
 			Thread.Sleep((int)(Host.FrameTime * 1000));
 		}
+	}
+
+	/// <summary>Prints each game event as it is raised, after the scene's own handlers.</summary>
+	private static void PrintEvents()
+	{
+		MethodInfo print = typeof(Program).GetMethod("PrintEvent", BindingFlags.NonPublic | BindingFlags.Static);
+		foreach (EventInfo gameEvent in typeof(EventManager).GetEvents())
+		{
+			gameEvent.AddEventHandler(null, Delegate.CreateDelegate(gameEvent.EventHandlerType, gameEvent.Name, print));
+		}
+	}
+
+	private static void PrintEvent(string name, object sender, EventArgs e)
+	{
+		string text = "[Event] " + name;
+		foreach (PropertyInfo property in e.GetType().GetProperties())
+		{
+			text += " " + property.Name + "=" + Describe(property.GetValue(e));
+		}
+		Console.WriteLine(text);
+	}
+
+	private static string Describe(object value)
+	{
+		Block block = value as Block;
+		UnityEngine.Object engineObject = value as UnityEngine.Object;
+		ICollection collection = value as ICollection;
+		if (block != null)
+		{
+			return block.Obj.name;
+		}
+		if (engineObject != null)
+		{
+			return engineObject.name;
+		}
+		if (collection != null)
+		{
+			return collection.Count + " items";
+		}
+		return Convert.ToString(value, CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>
+	/// Raises the event through EventManager.On&lt;NAME&gt;, the words after the name as its
+	/// parameters; StartGame gets the game's boss tuning. False when the words don't fit.
+	/// </summary>
+	private static bool RaiseEvent(string[] words)
+	{
+		MethodInfo raiser = typeof(EventManager).GetMethod("On" + words[1], BindingFlags.Public | BindingFlags.Static);
+		if (raiser == null)
+		{
+			return false;
+		}
+		ParameterInfo[] parameters = raiser.GetParameters();
+		object[] values = new object[parameters.Length];
+		int next = 2;
+		for (int i = 0; i < parameters.Length; i++)
+		{
+			if (parameters[i].ParameterType == typeof(GameplayEventsData))
+			{
+				values[i] = new GameplayEventsData(CoreConfig.Instance.boss);
+			}
+			else if (next == words.Length || (values[i] = Parse(words[next++], parameters[i].ParameterType)) == null)
+			{
+				return false;
+			}
+		}
+		if (next != words.Length)
+		{
+			return false;
+		}
+		try
+		{
+			raiser.Invoke(null, values);
+		}
+		catch (TargetInvocationException e)
+		{
+			Debug.LogError(e.InnerException.ToString());
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// A typed word as a value of that type: a number, true or false, an enum member's name, the
+	/// active object of that name, or for an int an object's name as the id of its transform.
+	/// Null when it doesn't fit.
+	/// </summary>
+	private static object Parse(string word, Type type)
+	{
+		int intValue;
+		float floatValue;
+		bool boolValue;
+		if (type == typeof(int))
+		{
+			GameObject named = GameObject.Find(word);
+			return int.TryParse(word, out intValue) ? intValue : named != null ? (object)named.transform.GetInstanceID() : null;
+		}
+		if (type == typeof(float))
+		{
+			return float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out floatValue) ? (object)floatValue : null;
+		}
+		if (type == typeof(bool))
+		{
+			return bool.TryParse(word, out boolValue) ? (object)boolValue : null;
+		}
+		if (type.IsEnum)
+		{
+			return Enum.IsDefined(type, word) ? Enum.Parse(type, word) : null;
+		}
+		return type == typeof(GameObject) ? GameObject.Find(word) : null;
+	}
+
+	/// <summary>set NAME VALUE or get NAME: a GameplayData field.</summary>
+	private static bool RaceState(string[] words)
+	{
+		FieldInfo field = words.Length > 1 ? typeof(GameplayData).GetField(words[1]) : null;
+		if (field == null || words.Length != (words[0] == "set" ? 3 : 2))
+		{
+			return false;
+		}
+		if (words[0] == "get")
+		{
+			Console.WriteLine("[Example] " + field.Name + " = " + Describe(field.GetValue(null)));
+			return true;
+		}
+		object value = Parse(words[2], field.FieldType);
+		if (value != null)
+		{
+			field.SetValue(null, value);
+		}
+		return value != null;
+	}
+
+	private static bool Move(GameObject target, string[] words)
+	{
+		float[] position = new float[3];
+		for (int i = 0; i < 3; i++)
+		{
+			object value = Parse(words[i + 2], typeof(float));
+			if (target == null || value == null)
+			{
+				return false;
+			}
+			position[i] = (float)value;
+		}
+		target.transform.position = new Vector3(position[0], position[1], position[2]);
+		return true;
+	}
+
+	/// <summary>The object of that name, active or not.</summary>
+	private static GameObject FindAny(string name)
+	{
+		foreach (Transform transform in (Transform[])Resources.FindObjectsOfTypeAll(typeof(Transform)))
+		{
+			if (transform.name == name)
+			{
+				return transform.gameObject;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>show: activates the object; where: prints its place, whether it is active and its label or fill.</summary>
+	private static bool Show(GameObject target, bool activate)
+	{
+		if (target == null)
+		{
+			return false;
+		}
+		if (activate)
+		{
+			target.SetActive(true);
+			return true;
+		}
+		UILabel label = target.GetComponent<UILabel>();
+		UISprite sprite = target.GetComponent<UISprite>();
+		Console.WriteLine("[Example] " + target.name + " at " + target.transform.position + (target.activeInHierarchy ? ", active" : ", inactive")
+			+ (label != null ? ", label " + label.text : "") + (sprite != null ? ", fill " + sprite.fillAmount.ToString(CultureInfo.InvariantCulture) : ""));
+		return true;
 	}
 }
