@@ -58,8 +58,9 @@ public class BossTests
 			Assert.Equal(3f, GameplayData.EventPrepareTimeLeft);
 			GameplayData.IsTurboEnabled = false;
 			Advance(0, 0f);
-			Advance(0, 1f);
+			Advance(5, 1f);
 			Assert.Equal(2f, GameplayData.EventPrepareTimeLeft);
+			Assert.Equal(-16, GameplayData.DistToBeginEvent);
 			Assert.Empty(spawned);
 			Advance(0, 2f);
 			Assert.Equal(new List<GameObject> { boss }, spawned);

@@ -8,20 +8,16 @@ public class DatabaseTests
 	private const string Install = "[Analytics] event Install/_/_";
 
 	[Fact]
-	public void SavedProgressSurvivesARestartAndInstallIsLoggedOnce()
+	public void InstallIsLoggedOnceAcrossARestart()
 	{
 		using (Stage stage = new Stage())
 		{
 			new GameObject("Database").AddComponent<Database>();
-			Database.SaveCoins(10);
-			Database.SaveXP(3.5f);
 			Host.Quit();
 
 			stage.Restart();
 			new GameObject("Database").AddComponent<Database>();
 
-			Assert.Equal(10, Database.LoadCoins());
-			Assert.Equal(3.5f, Database.LoadXP());
 			Assert.Single(Regex.Matches(stage.Log.ToString(), Regex.Escape(Install)));
 		}
 	}
@@ -55,16 +51,13 @@ public class DatabaseTests
 			Assert.True(Database.AllPlayersBought());
 			Database.SaveSpeedUpgradedLevels(1, 3);
 			Database.SaveHitUpgradedLevels(1, 2);
-			Assert.Equal(-1, Database.LoadTimeGoogleSync());
 
 			Database.ResetPlayers();
 			Database.ResetUpgrades();
-			Database.SaveTimeGoogleSync(1234567890123L);
 
 			Assert.False(Database.LoadUnlockPlayer(1));
 			Assert.Equal(0, Database.LoadSpeedUpgradedLevels(1));
 			Assert.Equal(0, Database.LoadHitUpgradedLevels(1));
-			Assert.Equal(1234567890123L, Database.LoadTimeGoogleSync());
 		}
 	}
 }

@@ -102,7 +102,7 @@ public class GoogleSpreadsheetTests
 	}
 
 	[Fact]
-	public void DeleteDataDropsTheCache()
+	public void DeleteDataDropsTheCacheSoTheNextGetDownloads()
 	{
 		using (Stage stage = new Stage())
 		{
@@ -113,6 +113,7 @@ public class GoogleSpreadsheetTests
 
 			Assert.False(File.Exists(CacheFile("Leaf1")));
 			Assert.Null(gss.GetOfflineData());
+			Assert.Equal(2, GetData(stage, gss).Count);
 		}
 	}
 

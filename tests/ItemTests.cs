@@ -34,7 +34,7 @@ public class ItemTests
 	}
 
 	[Fact]
-	public void TrafficRunsSlowsOnTimeOutAndResumes()
+	public void TrafficRunsSlowsOnTimeOutAndResumesOnSaveMeOrAbort()
 	{
 		using (Stage stage = new Stage())
 		{
@@ -57,6 +57,13 @@ public class ItemTests
 			EventManager.OnSaveMe();
 			Frames(30);
 			float resumed = item.position.z;
+			Frames(1);
+			Assert.Equal(resumed + 0.1f, item.position.z, 3);
+			EventManager.OnRaceTimeOut();
+			Frames(30);
+			EventManager.OnAbortRaceTimeOut();
+			Frames(30);
+			resumed = item.position.z;
 			Frames(1);
 			Assert.Equal(resumed + 0.1f, item.position.z, 3);
 			EventManager.OnEndRace();
@@ -108,6 +115,7 @@ public class ItemTests
 			EventManager.OnConvertReductive(model.transform.GetInstanceID(), false);
 			EventManager.OnTakeReductive(root.GetInstanceID());
 			Assert.Equal(Color.green, own.color);
+			Assert.EndsWith("[Animation Item] stops ()\n", stage.Log.ToString());
 			EventManager.OnConvertReductive(root.transform.GetInstanceID(), false);
 			EventManager.OnTakeReductive(root.transform.GetInstanceID());
 			Assert.Equal(Quaternion.Euler(new Vector3(0f, 180f, 0f)), model.transform.rotation);
@@ -153,10 +161,13 @@ public class ItemTests
 			GameplayData.TutorialStep = Tutorial.TutorialStep.Left;
 			slipstream.StartItem();
 			Assert.False(item.activeInHierarchy);
-			slipstream.EnableObj();
-			GameplayData.TutorialStep = Tutorial.TutorialStep.SlipStream1;
-			slipstream.StartItem();
-			Assert.True(item.activeInHierarchy);
+			foreach (Tutorial.TutorialStep step in new Tutorial.TutorialStep[] { Tutorial.TutorialStep.Right, Tutorial.TutorialStep.SlipStream1 })
+			{
+				slipstream.DisableObj();
+				GameplayData.TutorialStep = step;
+				slipstream.StartItem();
+				Assert.True(item.activeInHierarchy);
+			}
 			GameplayData.TutorialActive = false;
 			GameplayData.IsTurboEnabled = true;
 			slipstream.StartItem();
@@ -243,6 +254,10 @@ public class ItemTests
 			Frames(60);
 
 			Assert.Equal(Quaternion.Euler(new Vector3(0f, 100f, 0f)), spinner.transform.rotation);
+			Assert.Equal(new Vector3(-8f, 2f, 80f), tree.transform.position);
+			GameplayData.GameplayState = Gameplay.State.Offgame;
+			player.transform.position = new Vector3(0f, 0f, 60f);
+			Frames(2);
 			Assert.Equal(new Vector3(-8f, 2f, 80f), tree.transform.position);
 			spinner.SetActive(false);
 			Assert.Equal(Quaternion.identity, spinner.transform.rotation);

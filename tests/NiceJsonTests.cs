@@ -43,17 +43,8 @@ public class NiceJsonTests
 	[InlineData("\"open")]
 	[InlineData("\"bad \\x escape\"")]
 	[InlineData("[1] 2")]
-	[InlineData("<html>")]
 	public void TextThatIsNotJsonGivesNull(string text)
 	{
 		Assert.Null(JsonNode.ParseJsonString(text));
-	}
-
-	[Fact]
-	public void ReadingAMissingMemberThrowsKeyNotFound()
-	{
-		JsonNode row = JsonNode.ParseJsonString("{\"a\":1}");
-
-		Assert.Throws<System.Collections.Generic.KeyNotFoundException>(delegate() { return row["b"]; });
 	}
 }

@@ -19,7 +19,7 @@ public class SceneTests
 			sheets.SetActive(true);
 			new GameObject("Test").AddComponent<GoogleSpreadsheetTest>().gss1 = gss1;
 
-			Assert.True(stage.RunUntil(delegate() { return stage.Log.ToString().Contains("gss2-nocache:"); }));
+			Assert.True(stage.RunUntil(delegate() { return stage.Log.ToString().Contains("gss1:") && stage.Log.ToString().Contains("gss2-nocache:"); }));
 			Assert.Contains("gss1:\n[\n\t{\n\t\t\"name\": \"Red Comet\",", stage.Log.ToString());
 			Assert.Contains("gss2-nocache:\n[\n\t{\n\t\t\"level\": 1,", stage.Log.ToString());
 		}

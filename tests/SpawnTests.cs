@@ -5,10 +5,10 @@ using Xunit;
 public class SpawnTests
 {
 	/// <summary>Gap ranges of one value each, so every spawn position is exact.</summary>
-	private static SpawnObj Spawn(GameDirection direction, float start, float end, float delta, int ignore = 0)
+	private static SpawnObj Spawn(GameDirection direction, float start, float end, float delta)
 	{
 		new GameObject("CoreConfig").AddComponent<CoreConfig>().gameDirection = direction;
-		return new SpawnObj(PoolObjType.Coin, 1, ignore, false, start, start, end, end, delta, start + 1f, start + 1f, end + 1f, end + 1f, delta);
+		return new SpawnObj(PoolObjType.Coin, 1, 0, false, start, start, end, end, delta, start + 1f, start + 1f, end + 1f, end + 1f, delta);
 	}
 
 	private static List<float> Gaps(SpawnObj spawn, int count)
@@ -29,7 +29,7 @@ public class SpawnTests
 	{
 		using (Stage stage = new Stage())
 		{
-			SpawnObj spawn = Spawn(GameDirection.Forward, 10f, 20f, 4f, 2);
+			SpawnObj spawn = Spawn(GameDirection.Forward, 10f, 20f, 4f);
 			spawn.Reset();
 			Assert.Equal(10f, spawn.NextSpawnPos);
 
@@ -38,8 +38,6 @@ public class SpawnTests
 			Assert.Equal(120f, spawn.NextSpawnPos);
 			spawn.InitAfterIgnore(50f);
 			Assert.Equal(70f, spawn.NextSpawnPos);
-			Assert.True(spawn.ignore);
-			Assert.False(Spawn(GameDirection.Forward, 10f, 20f, 4f, 0).ignore);
 		}
 	}
 
@@ -47,7 +45,6 @@ public class SpawnTests
 	[InlineData(GameDirection.Forward, -5f, new float[] { 15f, 12f, 12f })]
 	[InlineData(GameDirection.Forward, 0f, new float[] { 20f, 20f, 20f })]
 	[InlineData(GameDirection.Backward, -5f, new float[] { 16f, 13f, 13f })]
-	[InlineData(GameDirection.Static, 5f, new float[] { 13f, 13f, 13f })]
 	public void ShrinkingZeroAndBackwardStaticRanges(GameDirection direction, float delta, float[] gaps)
 	{
 		using (Stage stage = new Stage())

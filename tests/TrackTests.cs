@@ -96,9 +96,7 @@ public class TrackTests
 			EventManager.OnStartRace();
 			Assert.Equal(new float[] { 0f, 100f, 200f }, placed.ConvertAll(delegate(Block b) { return b.Obj.transform.position.z; }).ToArray());
 			Assert.Equal(new int[] { 0, 1, 0 }, asked.ToArray());
-			Assert.True(placed[2].Obj.activeInHierarchy);
-			Material material = placed[2].Obj.GetComponent<MeshRenderer>().sharedMaterial;
-			Assert.True(material == red || material == blue);
+			Assert.True(placed.TrueForAll(delegate(Block b) { Material m = b.Obj.GetComponent<MeshRenderer>().sharedMaterial; return b.Obj.activeInHierarchy && (m == red || m == blue); }));
 			player.transform.position = new Vector3(0f, 0f, 120f);
 			Host.Frame();
 			Host.Frame();
