@@ -22,7 +22,6 @@ namespace UnityEngine
 		public override string name
 		{
 			get { return gameObject.name; }
-			set { gameObject.name = value; }
 		}
 
 		public T GetComponent<T>()
@@ -109,34 +108,15 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		private bool isEnabled = true;
-
-		public bool enabled
-		{
-			get { return isEnabled; }
-			set
-			{
-				if (value == isEnabled)
-				{
-					return;
-				}
-				isEnabled = value;
-				if (gameObject.activeInHierarchy)
-				{
-					Call(value ? "OnEnable" : "OnDisable");
-				}
-			}
-		}
-
 		internal bool Live
 		{
-			get { return isEnabled && gameObject.activeInHierarchy; }
+			get { return gameObject.activeInHierarchy; }
 		}
 
 		internal override void Activate()
 		{
 			base.Activate();
-			if (isEnabled && gameObject.activeInHierarchy)
+			if (gameObject.activeInHierarchy)
 			{
 				Call("OnEnable");
 			}
@@ -144,10 +124,7 @@ namespace UnityEngine
 
 		internal override void Deactivate()
 		{
-			if (isEnabled)
-			{
-				Call("OnDisable");
-			}
+			Call("OnDisable");
 		}
 	}
 

@@ -1,5 +1,5 @@
 // Engine stand-in: the host loop, the stand-in's own (not the engine's API). The example and the
-// tests drive the scene through it: frames, buttons, clicks, messages, screen, folders, seed, reset.
+// tests drive the scene through it: frames, buttons, clicks, messages, screen, folders, reset.
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -78,11 +78,6 @@ namespace StandIn
 		{
 			Screen.width = width;
 			Screen.height = height;
-		}
-
-		public static void SetRandomSeed(int seed)
-		{
-			UnityEngine.Random.Generator = new System.Random(seed);
 		}
 
 		/// <summary>

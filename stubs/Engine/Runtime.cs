@@ -15,7 +15,7 @@ namespace UnityEngine
 			get { return 0.02f; }
 		}
 
-		public static int frameCount { get; internal set; }
+		internal static int frameCount { get; set; }
 	}
 
 	public static class Screen

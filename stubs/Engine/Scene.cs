@@ -20,7 +20,7 @@ namespace UnityEngine
 		{
 		}
 
-		public Material(Material source)
+		internal Material(Material source)
 		{
 			name = source.name;
 			color = source.color;
@@ -100,7 +100,7 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center { get; set; }
+		public Vector3 center { get; }
 
 		public Vector3 size { get; set; }
 

@@ -103,12 +103,12 @@ namespace UnityEngine
 
 	public struct Color
 	{
-		public float r;
-		public float g;
-		public float b;
-		public float a;
+		internal float r;
+		internal float g;
+		internal float b;
+		internal float a;
 
-		public Color(float r, float g, float b, float a = 1f)
+		internal Color(float r, float g, float b, float a = 1f)
 		{
 			this.r = r;
 			this.g = g;
@@ -198,7 +198,7 @@ namespace UnityEngine
 			this.height = height;
 		}
 
-		public bool Contains(Vector3 point)
+		internal bool Contains(Vector3 point)
 		{
 			return point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
 		}

@@ -44,8 +44,7 @@ public class UIRoot : MonoBehaviour
 	public enum Scaling
 	{
 		Flexible,
-		Constrained,
-		ConstrainedOnMobiles
+		Constrained
 	}
 
 	public Scaling scalingStyle;

@@ -1,11 +1,10 @@
 using System.Collections.Generic;
-using System.Collections;
 using System.Text;
 
 namespace NiceJson
 {
 	[System.Serializable]
-	public class JsonArray : JsonNode, IEnumerable
+	public class JsonArray : JsonNode
 	{
 		private List<JsonNode> m_list = new List<JsonNode>();
 
@@ -16,7 +15,6 @@ namespace NiceJson
 		public JsonNode this[int index]
 		{
 			get { return m_list[index]; }
-			set { m_list[index] = value; }
 		}
 
 		public void Add(JsonNode value)
@@ -27,11 +25,6 @@ namespace NiceJson
 		public int Count
 		{
 			get { return m_list.Count; }
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return m_list.GetEnumerator();
 		}
 
 		public override string ToJsonString()
