@@ -361,7 +361,7 @@ public static class Program
 						known = RaceState(words);
 						break;
 					case "move":
-						known = words.Length == 5 && Move(GameObject.Find(words[1]), words);
+						known = words.Length == 5 && Move(words);
 						break;
 					case "show":
 					case "where":
@@ -477,8 +477,12 @@ public static class Program
 		bool boolValue;
 		if (type == typeof(int))
 		{
+			if (int.TryParse(word, out intValue))
+			{
+				return intValue;
+			}
 			GameObject named = GameObject.Find(word);
-			return int.TryParse(word, out intValue) ? intValue : named != null ? (object)named.transform.GetInstanceID() : null;
+			return named != null ? (object)named.transform.GetInstanceID() : null;
 		}
 		if (type == typeof(float))
 		{
@@ -516,8 +520,10 @@ public static class Program
 		return value != null;
 	}
 
-	private static bool Move(GameObject target, string[] words)
+	/// <summary>move OBJECT X Y Z: puts the active object at that position.</summary>
+	private static bool Move(string[] words)
 	{
+		GameObject target = GameObject.Find(words[1]);
 		float[] position = new float[3];
 		for (int i = 0; i < 3; i++)
 		{
