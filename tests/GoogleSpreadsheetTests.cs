@@ -109,7 +109,7 @@ public class GoogleSpreadsheetTests
 			GoogleSpreadsheet gss = Sheets(stage.StartService());
 			GetData(stage, gss);
 
-			gss.DeleteData("Leaf1");
+			gss.DeleteData();
 
 			Assert.False(File.Exists(CacheFile("Leaf1")));
 			Assert.Null(gss.GetOfflineData());

@@ -1,3 +1,4 @@
+using System.Globalization;
 using NiceJson;
 using Xunit;
 
@@ -25,9 +26,12 @@ public class NiceJsonTests
 	[Fact]
 	public void CompactAndPrettyTextParseBackToTheSame()
 	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		JsonNode root = JsonNode.ParseJsonString(Sample);
 		string compact = root.ToJsonString();
 		string pretty = root.ToJsonPrettyPrintString();
+		CultureInfo.CurrentCulture = culture;
 
 		Assert.Contains("\n\t\"speed\": 12.5,", pretty);
 		Assert.Equal(compact, JsonNode.ParseJsonString(compact).ToJsonString());

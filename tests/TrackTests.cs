@@ -118,6 +118,32 @@ public class TrackTests
 	}
 
 	[Fact]
+	public void WithNoFreeBlockTheTrackKeepsItsPieces()
+	{
+		using (Stage stage = new Stage())
+		{
+			Config(GameModules.Endless);
+			Generator(Theme(ThemeId.City, Block(Prefab("Road", new Material()), 0, 3)), Theme(ThemeId.Desert));
+			GameObject player = new GameObject("Player");
+			player.AddComponent<BoxCollider>();
+			player.AddComponent<Player>();
+			new GameObject("TrackManager").AddComponent<TrackManager>();
+			int released = 0;
+			EventManager.ReleaseBlock += delegate(object sender, ReleaseBlockEventArgs e) { released++; };
+			GameplayData.ThemeIni = ThemeId.City;
+			GameplayData.GameplayState = Gameplay.State.Racing;
+
+			EventManager.OnStartRace();
+			EventManager.OnChangeTheme();
+			player.transform.position = new Vector3(0f, 0f, 500f);
+			Host.Frame();
+			Host.Frame();
+
+			Assert.Equal(0, released);
+		}
+	}
+
+	[Fact]
 	public void InTheAirTheRandomMaterialHidesTheRenderer()
 	{
 		using (Stage stage = new Stage())

@@ -24,6 +24,9 @@ public class UITests
 			Assert.Contains("[Ads] ShowIncentiviced double-coins", stage.Log.ToString());
 			Host.Send("Coinsx2", "OnClick");
 			Assert.False(button.activeInHierarchy);
+			stage.Restart();
+			EventManager.OnEndRace();
+			Assert.False(button.activeInHierarchy);
 		}
 	}
 
@@ -31,6 +34,7 @@ public class UITests
 	[InlineData(1136, 640, false, 640, "iphone")]
 	[InlineData(640, 1136, true, 1136, "iphone")]
 	[InlineData(1920, 1200, true, 1200, "ipad")]
+	[InlineData(1200, 700, true, 640, "iphone")]
 	public void ResolutionPicksTheDeviceAndScalesTheRoot(int width, int height, bool bothOrientations, int rootHeight, string texture)
 	{
 		using (Stage stage = new Stage())

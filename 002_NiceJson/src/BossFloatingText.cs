@@ -24,6 +24,10 @@ public class BossFloatingText : MonoBehaviour {
             uiCamera = NGUITools.FindCameraForLayer(gameObject.layer);
 	}
 
+	private void OnDestroy() {
+		EventManager.SpawnBoss -= spawnBossHandler;
+	}
+
 	private void spawnBossHandler (object sender, SpawnBossEventArgs e) {
 		target = e.Boss.gameObject;
 		active = true;

@@ -145,9 +145,9 @@ public class GUIResolution : MonoBehaviour {
 
             float difference = Mathf.Abs(aspect - deviceAspect);
 
-            // The screen does not match the listed orientation, so the device width is used as the
-            // height instead.
-            if (difference > 0.01f)
+            // The screen is closer to the swapped orientation than to the listed one, so the device
+            // width is used as the height instead.
+            if (Mathf.Abs(aspect - 1f / deviceAspect) < difference)
             {
                 manualHeight = (int)((float)minimumHeight*deviceList[device].pixelSize);
             }

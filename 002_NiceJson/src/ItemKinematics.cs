@@ -30,10 +30,12 @@ public sealed class ItemKinematics : MonoBehaviour
     }
 
 	/// <summary>
-	/// SpawnItem is not removed here; startRunningHandler removes itself the first time it runs.
+	/// SpawnItem is removed here too, in case the item is disabled before any spawn reached it.
 	/// </summary>
 	private void OnDisable()
 	{
+
+        EventManager.SpawnItem -= startRunningHandler;
 
         EventManager.EndRace -= endRunningHandler;
 

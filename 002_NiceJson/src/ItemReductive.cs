@@ -99,6 +99,11 @@ public class ItemReductive : MonoBehaviour
 		
 		anim.Play();
 
+		if (delayRewindItemSlipsteam != null)
+		{
+			StopCoroutine(delayRewindItemSlipsteam);
+		}
+
 		// The animation is rewound about one second after pickup so the item shows its start pose
 		// when reused.
 		delayRewindItemSlipsteam = StartCoroutine(delayrewindItemSlipsteam());

@@ -97,6 +97,11 @@ public class ItemSlipsteam : MonoBehaviour
 
 			UpdateMaterial(true);
 
+			if (delayRewindItemSlipsteam != null)
+			{
+				StopCoroutine(delayRewindItemSlipsteam);
+			}
+
 			delayRewindItemSlipsteam = StartCoroutine(delayrewindItemSlipsteam());
 		}
 	}

@@ -82,8 +82,7 @@ public sealed class TrackManager : MonoBehaviour {
 	private void checkUpdateBlocks() {
         // Once the player is past the tail, lays one piece ahead and frees the oldest, so the
         // number of laid pieces stays the same.
-        if (canPlaceBlock()) {
-            placeHeadBlock();
+        if (canPlaceBlock() && placeHeadBlock()) {
 			releaseTailBlock();
 		}
 	}
@@ -114,7 +113,7 @@ public sealed class TrackManager : MonoBehaviour {
 		return false;
 	}
 
-	private void placeHeadBlock() {
+	private bool placeHeadBlock() {
         Block block = onAskForFreeBlock(currentTheme);
         if(block != null) {
             onPlaceBlock(block);
@@ -134,7 +133,9 @@ public sealed class TrackManager : MonoBehaviour {
             node.prev = blockBranch.head;
             blockBranch.head.next = node;
             blockBranch.head = node;
+			return true;
 		}
+		return false;
 	}
 
 	/// <summary>
@@ -169,8 +170,9 @@ public sealed class TrackManager : MonoBehaviour {
 
 	private bool canPlaceBlock() {
         float checkDistance = 20.0f;
-        // True when the player is more than 20 units past the end of the tail piece.
-        return GameplayData.Player.transform.position.z - (blockBranch.tail.block.Obj.transform.position.z +
+        // True when the player is more than 20 units past the end of the tail piece; false with no
+        // piece laid.
+        return blockBranch.tail != null && GameplayData.Player.transform.position.z - (blockBranch.tail.block.Obj.transform.position.z +
                 blockBranch.tail.block.Length) > checkDistance;
 	}
 	#endregion

@@ -10,6 +10,10 @@ public class UICoinsx2 : MonoBehaviour {
 		EventManager.EndRace += new EventHandler<EventArgs> (endRaceHandler);
 	}
 
+	private void OnDestroy(){
+		EventManager.EndRace -= new EventHandler<EventArgs> (endRaceHandler);
+	}
+
 	private void Start(){
 		// Hidden once at start; race end shows it.
 		gameObject.SetActive (false);

@@ -9,7 +9,7 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
-		private bool awoken;
+		internal bool awoken;
 		internal bool started;
 
 		public GameObject gameObject { get; internal set; }

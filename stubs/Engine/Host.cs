@@ -99,8 +99,9 @@ namespace StandIn
 		}
 
 		/// <summary>
-		/// Unloads the scene, as the engine does: every active object is disabled (OnDisable) and
-		/// dropped, and time and input start afresh.
+		/// Unloads the scene, as the engine does: every active object is disabled (OnDisable), each
+		/// component that woke is destroyed (OnDestroy), all are dropped, and time and input start
+		/// afresh.
 		/// </summary>
 		public static void Reset()
 		{
@@ -109,6 +110,16 @@ namespace StandIn
 				if (gameObject.transform.parent == null)
 				{
 					gameObject.SetActive(false);
+				}
+			}
+			foreach (GameObject gameObject in GameObject.All.ToArray())
+			{
+				foreach (Component component in gameObject.components.ToArray())
+				{
+					if (component.awoken)
+					{
+						component.Call("OnDestroy");
+					}
 				}
 			}
 			GameObject.All.Clear();

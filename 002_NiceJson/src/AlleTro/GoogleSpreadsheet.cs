@@ -408,6 +408,8 @@ namespace AlleTro
 
 		public void DeleteData(string worksheetName = "")
 		{
+			if (worksheetName == string.Empty && this.worksheetNames.Count > 0) { worksheetName = this.worksheetNames[0];}
+
 			DeleteTempData(worksheetName);
 		}
 

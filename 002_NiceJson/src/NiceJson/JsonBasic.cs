@@ -20,12 +20,12 @@ namespace NiceJson
 
 		public override string ToString()
 		{
-			return m_value.ToString();
+			return m_value == null ? STRING_LITERAL_NULL : m_value.ToString();
 		}
 
 		/// <summary>
 		/// Only strings get quotes and escaping; numbers and other values are written through their
-		/// own ToString.
+		/// own ToString, with the invariant culture's decimal point.
 		/// </summary>
 		public override string ToJsonString()
 		{
@@ -43,7 +43,7 @@ namespace NiceJson
 			}
 			else
 			{
-				return m_value.ToString();
+				return Convert.ToString(m_value, System.Globalization.CultureInfo.InvariantCulture);
 			}
 		}
 	}
