@@ -304,7 +304,7 @@ namespace AlleTro
 		{
 			if (worksheetName == string.Empty && this.worksheetNames.Count > 0) { worksheetName = this.worksheetNames[0];}
 
-			if (!cache || GetWorksheetCacheExpirationDate(worksheetName).AddSeconds(refreshDataFrequency) < DateTime.UtcNow || !CheckIfOfflineCacheExist(worksheetName))
+			if (!cache || GetWorksheetLastRefreshDate(worksheetName).AddSeconds(refreshDataFrequency) < DateTime.UtcNow || !CheckIfOfflineCacheExist(worksheetName))
 			{
 				return true;
 			} 
@@ -315,12 +315,12 @@ namespace AlleTro
 
 		}
 
-		private DateTime GetWorksheetCacheExpirationDate(string worksheetName)
+		private DateTime GetWorksheetLastRefreshDate(string worksheetName)
 		{
-			string cacheExpirationKey = GetCacheExpirationKey(worksheetName);
-			if (PlayerPrefs.HasKey(cacheExpirationKey)) 
+			string lastRefreshDateKey = GetLastRefreshDateKey(worksheetName);
+			if (PlayerPrefs.HasKey(lastRefreshDateKey)) 
 			{
-				return DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString(cacheExpirationKey)));
+				return DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString(lastRefreshDateKey)));
 			} 
 			else 
 			{
@@ -333,12 +333,12 @@ namespace AlleTro
 			return ExistTempData(worksheetName) || ExistResourcesData(worksheetName);
 		}
 
-		private void SavePromotionsCacheExpirationDate(string worksheetName)
+		private void SaveWorksheetLastRefreshDate(string worksheetName)
 		{
-			PlayerPrefs.SetString(GetCacheExpirationKey(worksheetName), DateTime.UtcNow.ToBinary().ToString());
+			PlayerPrefs.SetString(GetLastRefreshDateKey(worksheetName), DateTime.UtcNow.ToBinary().ToString());
 		}
 
-		private string GetCacheExpirationKey(string worksheetName)
+		private string GetLastRefreshDateKey(string worksheetName)
 		{
 			return worksheetName + "_" + Application.version + "_" + LAST_REFRESH_DATE_SUFFIX_KEY;
 		}
@@ -366,7 +366,7 @@ namespace AlleTro
 						}
 						if (callBack != null)
 						{
-							callBack ((JsonArray)arrayNode);
+							callBack (jsonData);
 						}
 					}
 					else 
@@ -434,7 +434,7 @@ namespace AlleTro
 			{
 				fileStream.Close();
 			}
-			SavePromotionsCacheExpirationDate(worksheetName);
+			SaveWorksheetLastRefreshDate(worksheetName);
 		}
 
 		private void DeleteTempData(string worksheetName)
@@ -488,10 +488,10 @@ namespace AlleTro
 			#if UNITY_ANDROID
 			try
 			{
-				AndroidJavaObject vnrAndroidDevice;
-				vnrAndroidDevice = new AndroidJavaObject("android.os.Build");
-				deviceId = vnrAndroidDevice.GetStatic<string>("SERIAL");
-				if (vnrAndroidDevice != null && string.IsNullOrEmpty(deviceId))
+				AndroidJavaObject androidBuild;
+				androidBuild = new AndroidJavaObject("android.os.Build");
+				deviceId = androidBuild.GetStatic<string>("SERIAL");
+				if (androidBuild != null && string.IsNullOrEmpty(deviceId))
 				{
 					deviceId = ANDROID_DEFAULT_DEVICE_ID;
 					PlayerPrefs.SetString(USER_KEY, deviceId);
