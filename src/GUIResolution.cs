@@ -67,11 +67,11 @@ public class GUIResolution : MonoBehaviour {
                 Device device = deviceList[i];
                 float deviceAspect = (float)device.width/(float)device.height;
 
-                checkAspect(aspect, deviceAspect, ref i, ref bestAspectDiff, ref bestDevice);
+                checkAspect(aspect, deviceAspect, i, ref bestAspectDiff, ref bestDevice);
                 if(this.useForBothLandscapePortrait == true)
                 {
                     deviceAspect = (float)device.height/(float)device.width;
-                    checkAspect(aspect, deviceAspect, ref i, ref bestAspectDiff, ref bestDevice);
+                    checkAspect(aspect, deviceAspect, i, ref bestAspectDiff, ref bestDevice);
                 }
             }
             // Stays -1 when deviceList is empty.
@@ -83,7 +83,7 @@ public class GUIResolution : MonoBehaviour {
     /// <summary>
     /// Keeps the smallest difference; on a tie the earlier entry wins.
     /// </summary>
-    private void checkAspect(float aspect, float deviceAspect, ref int i, ref float bestAspectDiff, ref int bestDevice)
+    private void checkAspect(float aspect, float deviceAspect, int i, ref float bestAspectDiff, ref int bestDevice)
     {
         float aspectDiff = Mathf.Abs(aspect - deviceAspect);
         if (bestDevice == -1)
@@ -131,11 +131,11 @@ public class GUIResolution : MonoBehaviour {
     */
     private void FixRoot()
     {
-        int minimumHeight = this.deviceList[device].width;
-        int maximumHeight = this.deviceList[device].height;
+        int deviceWidth = this.deviceList[device].width;
+        int deviceHeight = this.deviceList[device].height;
         // The UI root height is the device height times pixelSize, e.g. 768 with pixelSize 2 gives
         // 1536.
-        int manualHeight = (int)((float)maximumHeight*deviceList[device].pixelSize);
+        int manualHeight = (int)((float)deviceHeight*deviceList[device].pixelSize);
 
         if(this.useForBothLandscapePortrait == true)
         {
@@ -149,7 +149,7 @@ public class GUIResolution : MonoBehaviour {
             // width is used as the height instead.
             if (Mathf.Abs(aspect - 1f / deviceAspect) < difference)
             {
-                manualHeight = (int)((float)minimumHeight*deviceList[device].pixelSize);
+                manualHeight = (int)((float)deviceWidth*deviceList[device].pixelSize);
             }
         }
 

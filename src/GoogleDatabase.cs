@@ -165,39 +165,39 @@ public class GoogleDatabase : MonoBehaviour
 		{
 			for (int j = 0; j < database.Count; ++j)
             {
-                NiceJson.JsonNode worksheet = database[j];
+                JsonNode row = database[j];
                 
                 CoreConfig.PlayerData player = CoreConfig.Instance.players[i];
                 
 			    #region Speed
-			    player.speed.speedPlayer_GameDirectionFW = (float)worksheet["speed_GameForward"];
-			    player.speed.speedPlayer_GameDirectionBW = (float)worksheet["speed_GameBackward"];
-			    player.speed.speedPlayer_GameDirectionST = (float)worksheet["speed_GameStatic"];
-			    player.speed.speedPlayer_GameShots = (float)worksheet["speed_GameShots"];
-			    player.speed.speedPlayerMax = (float)worksheet["speed_max"];
-			    player.speed.upgrade.startLevel = (int)worksheet["speed_start_level"];
-			    player.speed.upgrade.upgradeableLevels = (int)worksheet["speed_upgradeable_levels"];
+			    player.speed.speedPlayer_GameDirectionFW = (float)row["speed_GameForward"];
+			    player.speed.speedPlayer_GameDirectionBW = (float)row["speed_GameBackward"];
+			    player.speed.speedPlayer_GameDirectionST = (float)row["speed_GameStatic"];
+			    player.speed.speedPlayer_GameShots = (float)row["speed_GameShots"];
+			    player.speed.speedPlayerMax = (float)row["speed_max"];
+			    player.speed.upgrade.startLevel = (int)row["speed_start_level"];
+			    player.speed.upgrade.upgradeableLevels = (int)row["speed_upgradeable_levels"];
 			    #endregion
 			    
 			    #region Turbo
-			    player.turbo.turboSpeedInc = (float)worksheet["turbo_speed_inc"];
-			    player.turbo.turboDuration = (float)worksheet["turbo_duration"];
-			    player.turbo.upgrade.startLevel = (int)worksheet["turbo_start_level"];
-			    player.turbo.upgrade.upgradeableLevels = (int)worksheet["turbo_upgradeable_levels"];
+			    player.turbo.turboSpeedInc = (float)row["turbo_speed_inc"];
+			    player.turbo.turboDuration = (float)row["turbo_duration"];
+			    player.turbo.upgrade.startLevel = (int)row["turbo_start_level"];
+			    player.turbo.upgrade.upgradeableLevels = (int)row["turbo_upgradeable_levels"];
 			    #endregion
 			    
 			    #region Combo
-			    player.combo.comboSpeedInc = (float)worksheet["combo_speed_inc"];
-			    player.combo.comboDuration = (float)worksheet["combo_duration"];
-			    player.combo.upgrade.startLevel = (int)worksheet["combo_start_level"];
-			    player.combo.upgrade.upgradeableLevels = (int)worksheet["combo_upgradeable_levels"];
+			    player.combo.comboSpeedInc = (float)row["combo_speed_inc"];
+			    player.combo.comboDuration = (float)row["combo_duration"];
+			    player.combo.upgrade.startLevel = (int)row["combo_start_level"];
+			    player.combo.upgrade.upgradeableLevels = (int)row["combo_upgradeable_levels"];
 			    #endregion
 			    
 			    #region Hit
-			    player.hit.hitSpeedDec = (float)worksheet["hit_speed_dec"];
-			    player.hit.hitDuration = (float)worksheet["hit_duration"];
-			    player.hit.upgrade.startLevel = (int)worksheet["hit_start_level"];
-			    player.hit.upgrade.upgradeableLevels = (int)worksheet["hit_upgradeable_levels"];
+			    player.hit.hitSpeedDec = (float)row["hit_speed_dec"];
+			    player.hit.hitDuration = (float)row["hit_duration"];
+			    player.hit.upgrade.startLevel = (int)row["hit_start_level"];
+			    player.hit.upgrade.upgradeableLevels = (int)row["hit_upgradeable_levels"];
 			    #endregion
 
 			    i++;

@@ -16,14 +16,14 @@ public class GoogleSpreadsheetTest : MonoBehaviour
 
 		// Finds or creates the named object and its component, so this instance needs no scene
 		// setup.
-		GoogleSpreadsheet gameObjectWithNoGss = GoogleSpreadsheet.GetInstance("GoogleSpreadsheetsTest2");
-		gameObjectWithNoGss.webServiceUrl = "https://script.google.com/macros/s/YOUR_SCRIPT_ID/exec";
-		gameObjectWithNoGss.spreadsheetId = "YOUR_SPREADSHEET_ID";
+		GoogleSpreadsheet gss2 = GoogleSpreadsheet.GetInstance("GoogleSpreadsheetsTest2");
+		gss2.webServiceUrl = "https://script.google.com/macros/s/YOUR_SCRIPT_ID/exec";
+		gss2.spreadsheetId = "YOUR_SPREADSHEET_ID";
 		// This sets worksheetNames[0], the sheet GetData uses when no name is passed.
-		gameObjectWithNoGss.worksheetName = "Leaf2";
+		gss2.worksheetName = "Leaf2";
 
 		Debug.Log("Requesting data gss2...");
-		gameObjectWithNoGss.GetData(delegate(JsonArray jsonArray)
+		gss2.GetData(delegate(JsonArray jsonArray)
 		{
 			Debug.Log("gss2-nocache:\n" + jsonArray.ToJsonPrettyPrintString());
 		});

@@ -51,11 +51,11 @@ public class Ramp : MonoBehaviour
 
 	private bool playerBehind()
 	{
-		float num = getBackPos().z - player.GetFrontPos().z;
+		float distFromPlayerFront = getBackPos().z - player.GetFrontPos().z;
 
 		// Trigger window: ramp back edge from 1 m behind to 2 m ahead of the player's front;
 		// !jumping keeps it to one jump per pass.
-		return ((LaneManager.SameLane(player.CurrentLane, base.transform.position) || LaneManager.SameLane(player.NewLane, base.transform.position)) && (num > -1f && num < 2f) && !jumping);
+		return ((LaneManager.SameLane(player.CurrentLane, base.transform.position) || LaneManager.SameLane(player.NewLane, base.transform.position)) && (distFromPlayerFront > -1f && distFromPlayerFront < 2f) && !jumping);
 	}
 
 	private bool playerPassed()

@@ -97,12 +97,12 @@ public sealed class TrackGenerator : MonoBehaviour {
 		if (MaxTrackId < trackID) MaxTrackId = trackID;
 
 		for (int i = 0; i < amount; i++) {
-			GameObject newTheme = Instantiate(prefab, defaultPos, Quaternion.identity) as GameObject;
+			GameObject newBlock = Instantiate(prefab, defaultPos, Quaternion.identity) as GameObject;
 			// The name gets the pool index so each copy can be told apart in the hierarchy.
-			newTheme.name = themeID.ToString() + "["+theme.Size + "]_" + prefab.gameObject.name;
-			newTheme.SetActive(false);
+			newBlock.name = themeID.ToString() + "["+theme.Size + "]_" + prefab.gameObject.name;
+			newBlock.SetActive(false);
 
-			theme.AddBlock(newTheme, themeID, trackID, length);
+			theme.AddBlock(newBlock, themeID, trackID, length);
 		}
 	}
 	

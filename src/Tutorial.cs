@@ -203,25 +203,25 @@ public class Tutorial : MonoBehaviour
 	/// </summary>
 	private bool reachedOpponent()
 	{
-		float num = 0f;
+		float rayLength = 0f;
 		if (step == TutorialStep.Left || step == TutorialStep.Right)
 		{
-			num = ((GameplayData.PlayerInd == 0 || GameplayData.PlayerInd == 1) ? distFarStop_PlayerSlow : distFarStop_PlayerFast);
+			rayLength = ((GameplayData.PlayerInd == 0 || GameplayData.PlayerInd == 1) ? distFarStop_PlayerSlow : distFarStop_PlayerFast);
 		}
 		else if (step == TutorialStep.SlipStream1 || step == TutorialStep.SlipStream2)
 		{
-			num = ((GameplayData.PlayerInd == 0 || GameplayData.PlayerInd == 1) ? distNearStop_PlayerSlow : distNearStop_PlayerFast);
+			rayLength = ((GameplayData.PlayerInd == 0 || GameplayData.PlayerInd == 1) ? distNearStop_PlayerSlow : distNearStop_PlayerFast);
 		}
 		else
 		{
-			num = ((GameplayData.PlayerInd == 0 || GameplayData.PlayerInd == 1) ? distNearStop_PlayerSlow : distNearStop_PlayerFast);
+			rayLength = ((GameplayData.PlayerInd == 0 || GameplayData.PlayerInd == 1) ? distNearStop_PlayerSlow : distNearStop_PlayerFast);
 		}
 
         RaycastHit hitInfo;
         // Ray starts ahead of the player's own collider and 0.5 up so it does not hit the player
         // and stays at car height.
         Vector3 origin = GameplayData.Player.transform.position + fw * (playerCol.center.z + playerCol.size.z * 2f) + Vector3.up * 0.5f;
-        if (Physics.Raycast(origin, fw, out hitInfo, num, 1 << opponentLayer) && hitInfo.collider.GetInstanceID()!=lastOpponentID)
+        if (Physics.Raycast(origin, fw, out hitInfo, rayLength, 1 << opponentLayer) && hitInfo.collider.GetInstanceID()!=lastOpponentID)
         {
             lastOpponentID = hitInfo.collider.GetInstanceID();
             return true;

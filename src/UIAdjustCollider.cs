@@ -2,26 +2,26 @@ using UnityEngine;
 
 public class UIAdjustCollider : MonoBehaviour {
 
-	UISprite myBelovedSprite;
-	BoxCollider myBolevedCollider;
+	UISprite mySprite;
+	BoxCollider myCollider;
 
 	public int addX = 100;
 	public int addY = 100;
 
 	void Start () {
-		myBelovedSprite = GetComponent<UISprite>();
-		myBolevedCollider = GetComponent<BoxCollider>();
+		mySprite = GetComponent<UISprite>();
+		myCollider = GetComponent<BoxCollider>();
 	}
 	
 	// Update is called once per frame
 	void Update () {
 		// Keeps the collider addX and addY larger than the sprite every frame, and leaves its
 		// depth as it is.
-		if(myBolevedCollider.size.x != myBelovedSprite.width + addX ||
-		   myBolevedCollider.size.y != myBelovedSprite.height + addY){
-			myBolevedCollider.size = new Vector3(myBelovedSprite.width + addX,
-			                                     myBelovedSprite.height + addY,
-			                                     myBolevedCollider.size.z);
+		if(myCollider.size.x != mySprite.width + addX ||
+		   myCollider.size.y != mySprite.height + addY){
+			myCollider.size = new Vector3(mySprite.width + addX,
+			                              mySprite.height + addY,
+			                              myCollider.size.z);
 		}
 	}
 }
