@@ -22,7 +22,7 @@ public class ItemReductive : MonoBehaviour
 
 	private Transform root;
 
-	private Coroutine delayRewindItemSlipsteam;
+	private Coroutine delayRewindItemReductive;
 
 	private void Awake()
 	{
@@ -81,7 +81,7 @@ public class ItemReductive : MonoBehaviour
 
 		updateMaterial(true);
 
-		resetItemSlipsteamAnim();
+		resetItemReductiveAnim();
 	}
 
 	private void convertItem(bool good)
@@ -99,14 +99,14 @@ public class ItemReductive : MonoBehaviour
 		
 		anim.Play();
 
-		if (delayRewindItemSlipsteam != null)
+		if (delayRewindItemReductive != null)
 		{
-			StopCoroutine(delayRewindItemSlipsteam);
+			StopCoroutine(delayRewindItemReductive);
 		}
 
 		// The animation is rewound about one second after pickup so the item shows its start pose
 		// when reused.
-		delayRewindItemSlipsteam = StartCoroutine(delayrewindItemSlipsteam());
+		delayRewindItemReductive = StartCoroutine(rewindItemReductiveAfterDelay());
 	}
 
 	private void updateMaterial(bool good)
@@ -124,13 +124,13 @@ public class ItemReductive : MonoBehaviour
 	/// <summary>
 	/// Stops any pending delayed reset first so an old coroutine cannot rewind a later pickup.
 	/// </summary>
-	private void resetItemSlipsteamAnim()
+	private void resetItemReductiveAnim()
 	{
-		if (delayRewindItemSlipsteam != null)
+		if (delayRewindItemReductive != null)
 		{
-			StopCoroutine(delayRewindItemSlipsteam);
+			StopCoroutine(delayRewindItemReductive);
 
-			delayRewindItemSlipsteam = null;
+			delayRewindItemReductive = null;
 		}
 
 		anim.Rewind();
@@ -144,7 +144,7 @@ public class ItemReductive : MonoBehaviour
 		anim.Stop();
 	}
 
-	private IEnumerator delayrewindItemSlipsteam()
+	private IEnumerator rewindItemReductiveAfterDelay()
 	{
 		float time = Time.time;
 
@@ -153,6 +153,6 @@ public class ItemReductive : MonoBehaviour
 			yield return 0;
 		}
 
-		resetItemSlipsteamAnim();
+		resetItemReductiveAnim();
 	}
 }

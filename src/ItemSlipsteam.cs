@@ -102,7 +102,7 @@ public class ItemSlipsteam : MonoBehaviour
 				StopCoroutine(delayRewindItemSlipsteam);
 			}
 
-			delayRewindItemSlipsteam = StartCoroutine(delayrewindItemSlipsteam());
+			delayRewindItemSlipsteam = StartCoroutine(rewindItemSlipsteamAfterDelay());
 		}
 	}
 
@@ -144,7 +144,7 @@ public class ItemSlipsteam : MonoBehaviour
 		anim.Stop(animName);
 	}
 
-	private IEnumerator delayrewindItemSlipsteam()
+	private IEnumerator rewindItemSlipsteamAfterDelay()
 	{
 		float time = Time.time;
 
