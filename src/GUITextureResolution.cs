@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 public class GUITextureResolution : MonoBehaviour {
 	public Texture2D ipad;
@@ -8,8 +7,6 @@ public class GUITextureResolution : MonoBehaviour {
 	private UITexture texture;
 	private GUIResolution.Device device;
 	private bool init = false;        
-
-	private static Dictionary<string, int> ff;
 	
 	void Start() {
 		Refresh();
