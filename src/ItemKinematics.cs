@@ -105,9 +105,7 @@ public sealed class ItemKinematics : MonoBehaviour
 
 	private void updatePos()
 	{
-		Vector3 position = base.transform.position;
-		position = updateForwardPos(position);
-		base.transform.position = position;
+		transform.position = updateForwardPos(transform.position);
 	}
 
 	private Vector3 updateForwardPos(Vector3 currentPos)
@@ -129,7 +127,7 @@ public sealed class ItemKinematics : MonoBehaviour
             speed = 0f;
 			smoothStopping = false;
 		}
-		base.transform.position = updateForwardPos(base.transform.position);
+		transform.position = updateForwardPos(transform.position);
 	}
 
 	private void updateSmoothResuming()
@@ -143,6 +141,6 @@ public sealed class ItemKinematics : MonoBehaviour
 			smoothResuming = false;
 			running = true;
 		}
-		base.transform.position = updateForwardPos(base.transform.position);
+		transform.position = updateForwardPos(transform.position);
 	}
 }

@@ -33,9 +33,9 @@ public class ItemReductive : MonoBehaviour
 		// this item.
 		mat = GetComponent<Renderer>().material;
 
-		model = base.transform.parent;
+		model = transform.parent;
 
-		root = base.transform.parent.parent;
+		root = transform.parent.parent;
 	}
 
 	private void OnEnable()

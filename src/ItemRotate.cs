@@ -16,7 +16,7 @@ public sealed class ItemRotate : MonoBehaviour
 		if (!myTransform)
 		{
 
-            myTransform = base.transform;
+            myTransform = transform;
         }
 
 		// Rotation reset on enable and disable so pooled items start aligned.

@@ -20,7 +20,7 @@ public class ItemSlipsteam : MonoBehaviour
 
 	private void OnEnable()
 	{
-		obj = base.gameObject;
+		obj = gameObject;
 
 		anim = obj.GetComponent<Animation>();
 
@@ -108,9 +108,9 @@ public class ItemSlipsteam : MonoBehaviour
 
 	public void UpdateItem()
 	{
-		if (base.transform.rotation != Quaternion.identity)
+		if (transform.rotation != Quaternion.identity)
 		{
-			base.transform.rotation = Quaternion.identity;
+			transform.rotation = Quaternion.identity;
 		}
 	}
 

@@ -55,7 +55,7 @@ public class Ramp : MonoBehaviour
 
 		// Trigger window: ramp back edge from 1 m behind to 2 m ahead of the player's front;
 		// !jumping keeps it to one jump per pass.
-		return ((LaneManager.SameLane(player.CurrentLane, base.transform.position) || LaneManager.SameLane(player.NewLane, base.transform.position)) && (distFromPlayerFront > -1f && distFromPlayerFront < 2f) && !jumping);
+		return ((LaneManager.SameLane(player.CurrentLane, transform.position) || LaneManager.SameLane(player.NewLane, transform.position)) && (distFromPlayerFront > -1f && distFromPlayerFront < 2f) && !jumping);
 	}
 
 	private bool playerPassed()
