@@ -113,7 +113,7 @@ public abstract class GameplayEventController : MonoBehaviour
 			else
 			{
 				// Counts down toward zero and goes negative once the planned distance has passed.
-				GameplayData.DistToBeginEvent = distanceToNear + distanceToEvent - Mathf.CeilToInt(GameplayData.RealMeters);
+				GameplayData.DistToBeginEvent = distanceToNear + distanceToEvent - GameplayData.RealMeters;
             }
 			break;
 			case State.Preparing:
@@ -123,7 +123,7 @@ public abstract class GameplayEventController : MonoBehaviour
 			}
 			else
 			{
-				GameplayData.DistToBeginEvent = distanceToNear + distanceToEvent - Mathf.CeilToInt(GameplayData.RealMeters);
+				GameplayData.DistToBeginEvent = distanceToNear + distanceToEvent - GameplayData.RealMeters;
 				GameplayData.EventPrepareTimeLeft = getPrepareTimeLeft();
             }
 			break;

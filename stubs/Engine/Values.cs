@@ -176,11 +176,6 @@ namespace UnityEngine
 		{
 			return System.Math.Abs(f);
 		}
-
-		public static int CeilToInt(float f)
-		{
-			return (int)System.Math.Ceiling(f);
-		}
 	}
 
 	public struct Rect
